@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class ClickOnHightlight : MonoBehaviour, ISelectHandler {
+
+	public void OnSelect( BaseEventData eventData ) 
+	{
+	}
+}

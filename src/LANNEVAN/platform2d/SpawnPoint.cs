@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace lannevan.platform2d {
+    [ExecuteInEditMode]
+    public class SpawnPoint : MonoBehaviour {
+        public SpawnPoint() {}
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class PropMomentTrigger : MonoBehaviour
+{
+	void Start ()
+	{	
+	}
+	
+	void Update ()
+	{
+	}
+}

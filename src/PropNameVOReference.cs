@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class PropNameVOReference : MonoBehaviour {
+	public string m_propNameVOAudioClip;
+}
