@@ -1,5 +1,4 @@
 using Bombe;
-using DMO.Analytics;
 using UnityEngine;
 using Fabric;
 

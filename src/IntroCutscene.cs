@@ -125,7 +125,7 @@ public class IntroCutscene : MonoBehaviour
 		
 		if( m_btnSkipCutscene != null )
 		{
-			m_btnSkipCutscene.gameObject.SetActive( GlobalSettings.m_gameInfo.m_seenLevelCutscene[ (int)GlobalSettings.level ] );
+			m_btnSkipCutscene.gameObject.SetActive( GlobalSettings.m_gameInfo.m_seenLevelCutscene[ GlobalSettings.level._ ] );
 			m_btnSkipCutscene.onClick.AddListener( IntroVOCompleteHandler );
 		}
 		
@@ -262,7 +262,7 @@ public class IntroCutscene : MonoBehaviour
 		GameManager.Instance.m_levelManager.StartGame();
 		
 		GlobalSettings.m_playingIntro = false;
-		GlobalSettings.m_gameInfo.m_seenLevelCutscene[ (int) GlobalSettings.level ] = true;
+		GlobalSettings.m_gameInfo.m_seenLevelCutscene[ GlobalSettings.level._ ] = true;
 		GlobalSettings.m_gameInfo.SaveData();
 		
 		EventManager.Instance.PostEvent("SFX/Ambis/ReefAmbiLoop",EventAction.StopSound);

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
 using Bombe;
-using Assets.Scripts.Behaviors.UI;
 
 public class LevelSelectScene : Disposer {
     public Selectable m_parentsBtn;
@@ -145,8 +144,8 @@ public class LevelSelectScene : Disposer {
         EventManager.Instance.PostEvent("SFX/Ambis/ReefAmbiLoop");
         EventManager.Instance.PostEvent("MX/Music_HomeLevelSelect");
 
-        ELVOFENAnalyticsWrapper.LogPageView(ELVOFENAnalyticsWrapper.LEVEL_SELECT_SCREEN);
-        ELVOFENAnalyticsWrapper.StartTiming(-1);
+        DMOAnalyticsWrapper.LogPageView(DMOAnalyticsWrapper.LEVEL_SELECT_SCREEN);
+        DMOAnalyticsWrapper.StartTiming(-1);
     }
     
 	void Update() {
@@ -175,7 +174,7 @@ public class LevelSelectScene : Disposer {
 	}
     
 	void OnDestroy() {
-		ELVOFENAnalyticsWrapper.LogPageTiming(ELVOFENAnalyticsWrapper.LEVEL_SELECT_SCREEN, -1);
+		DMOAnalyticsWrapper.LogPageTiming(DMOAnalyticsWrapper.LEVEL_SELECT_SCREEN, -1);
 	}
 
     void OnPointerDown(Vector2 position) {
@@ -221,9 +220,9 @@ public class LevelSelectScene : Disposer {
         if (GlobalSettings.m_gameInfo.m_levelStates[nIndex] != GameInfo.LevelState.locked) {
             EventManager.Instance.PostEvent("SFX/UI/PlayButton");
             GlobalSettings.level._ = nIndex;
-			ELVOFENAnalyticsWrapper.LogPageView(nIndex + "_" + ELVOFENAnalyticsWrapper.LEVEL_SELECT_SCREEN);
-			ELVOFENAnalyticsWrapper.LogLevelNavigation(nIndex);
-			ELVOFENAnalyticsWrapper.LogNavigation(ELVOFENAnalyticsWrapper.HOME_SCREEN, ELVOFENAnalyticsWrapper.LEVEL_SELECT_SCREEN, "Mission Select Button");
+			DMOAnalyticsWrapper.LogPageView(nIndex + "_" + DMOAnalyticsWrapper.LEVEL_SELECT_SCREEN);
+			DMOAnalyticsWrapper.LogLevelNavigation(nIndex);
+			DMOAnalyticsWrapper.LogNavigation(DMOAnalyticsWrapper.HOME_SCREEN, DMOAnalyticsWrapper.LEVEL_SELECT_SCREEN, "Mission Select Button");
             GotoLevel("Level" + (nIndex + 1) + "Scene");
         }
 
@@ -270,7 +269,7 @@ public class LevelSelectScene : Disposer {
     }
 
 	public void GotoParentsScreen() {
-		ELVOFENAnalyticsWrapper.LogNavigation(ELVOFENAnalyticsWrapper.HOME_SCREEN, ELVOFENAnalyticsWrapper.AGE_GATE, "Parent Section Button");
+		DMOAnalyticsWrapper.LogNavigation(DMOAnalyticsWrapper.HOME_SCREEN, DMOAnalyticsWrapper.AGE_GATE, "Parent Section Button");
 		TransitionWithFade.transitionWithFade("ParentsScene", Color.clear, Color.black, 1.0f);
 	}
 }

@@ -82,7 +82,7 @@ public class PauseMenuController : MonoBehaviour
 
 	public void ShowPauseMenu()
 	{
-		ELVOFENAnalyticsWrapper.LogPageView(ELVOFENAnalyticsWrapper.PAUSE_SCREEN);
+		DMOAnalyticsWrapper.LogPageView(DMOAnalyticsWrapper.PAUSE_SCREEN);
 
 		Fabric.FabricManager.Instance.Pause(true);
 		Fabric.EventManager.Instance.PostEvent("SFX/UI/PauseButton");
@@ -156,7 +156,7 @@ public class PauseMenuController : MonoBehaviour
 		m_quitButton.enabled = false;
 		m_replayButton.enabled = false;
 
-		ELVOFENAnalyticsWrapper.LogNavigation(ELVOFENAnalyticsWrapper.PAUSE_SCREEN, GlobalSettings.level._ + string.Empty, "Resume Button");
+		DMOAnalyticsWrapper.LogNavigation(DMOAnalyticsWrapper.PAUSE_SCREEN, GlobalSettings.level._ + string.Empty, "Resume Button");
 
 		HidePauseMenu();
 
@@ -175,7 +175,7 @@ public class PauseMenuController : MonoBehaviour
 		m_quitButton.enabled = false;
 		m_replayButton.enabled = false;
 
-		ELVOFENAnalyticsWrapper.LogNavigation(ELVOFENAnalyticsWrapper.PAUSE_SCREEN, GlobalSettings.level._ + string.Empty, "Restart Button");
+		DMOAnalyticsWrapper.LogNavigation(DMOAnalyticsWrapper.PAUSE_SCREEN, GlobalSettings.level._ + string.Empty, "Restart Button");
 
 		ResumeGame();
 
@@ -188,8 +188,8 @@ public class PauseMenuController : MonoBehaviour
 		m_quitButton.enabled = false;
 		m_replayButton.enabled = false;
 
-		ELVOFENAnalyticsWrapper.LogNavigation(ELVOFENAnalyticsWrapper.PAUSE_SCREEN, GlobalSettings.level._ + "_" + ELVOFENAnalyticsWrapper.LEVEL_SELECT_SCREEN, "Home Button");
-		ELVOFENAnalyticsWrapper.EndLevel(GlobalSettings.level._, true);
+		DMOAnalyticsWrapper.LogNavigation(DMOAnalyticsWrapper.PAUSE_SCREEN, GlobalSettings.level._ + "_" + DMOAnalyticsWrapper.LEVEL_SELECT_SCREEN, "Home Button");
+		DMOAnalyticsWrapper.EndLevel(GlobalSettings.level._, true);
 
 		ResumeGame();
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Bombe;
+using Fabric;
 
 public class PropMoment_8_1 : PropMoment {
 	public float m_delayBeforeStartingVO = 3.0f; // let fish finish reacting to Prop placement

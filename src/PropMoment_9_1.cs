@@ -1,5 +1,6 @@
 using UnityEngine;
 using Bombe;
+using Fabric;
 
 public class PropMoment_9_1 : PropMoment {
 	public float m_minPropForce;

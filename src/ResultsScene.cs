@@ -29,10 +29,10 @@ public class ResultsScene : MonoBehaviour
     {
         Application.targetFrameRate = 60;
 
-        ELVOFENAnalyticsWrapper.LogPageView(ELVOFENAnalyticsWrapper.RESULTS_SCREEN);
-        ELVOFENAnalyticsWrapper.StartTiming();
-        ELVOFENAnalyticsWrapper.LogGameAction(ELVOFENAnalyticsWrapper.LEVEL_END_BUBBLES, ELVOFENAnalyticsWrapper.LEVEL_END_BUBBLES, GlobalSettings.finalLevelScore + "", GlobalSettings.level._);
-        ELVOFENAnalyticsWrapper.LogGameAction(ELVOFENAnalyticsWrapper.LEVEL_END_STARS, ELVOFENAnalyticsWrapper.LEVEL_END_STARS, GlobalSettings.numStarsEarned + "", GlobalSettings.level._);
+        DMOAnalyticsWrapper.LogPageView(DMOAnalyticsWrapper.RESULTS_SCREEN);
+        DMOAnalyticsWrapper.StartTiming();
+        DMOAnalyticsWrapper.LogGameAction(DMOAnalyticsWrapper.LEVEL_END_BUBBLES, DMOAnalyticsWrapper.LEVEL_END_BUBBLES, GlobalSettings.finalLevelScore + "", GlobalSettings.level._);
+        DMOAnalyticsWrapper.LogGameAction(DMOAnalyticsWrapper.LEVEL_END_STARS, DMOAnalyticsWrapper.LEVEL_END_STARS, GlobalSettings.numStarsEarned + "", GlobalSettings.level._);
 
         m_animator.SetInteger("NumStars", GlobalSettings.numStarsEarned);
 
@@ -117,18 +117,18 @@ public class ResultsScene : MonoBehaviour
 
     private void OnDestroy()
     {
-        ELVOFENAnalyticsWrapper.LogPageTiming(ELVOFENAnalyticsWrapper.RESULTS_SCREEN);
+        DMOAnalyticsWrapper.LogPageTiming(DMOAnalyticsWrapper.RESULTS_SCREEN);
     }
 
     public void HomeButtonClickedHandler()
     {
-        ELVOFENAnalyticsWrapper.LogNavigation(ELVOFENAnalyticsWrapper.RESULTS_SCREEN, ELVOFENAnalyticsWrapper.LEVEL_SELECT_SCREEN, "Level Select Button");
+        DMOAnalyticsWrapper.LogNavigation(DMOAnalyticsWrapper.RESULTS_SCREEN, DMOAnalyticsWrapper.LEVEL_SELECT_SCREEN, "Level Select Button");
         TransitionWithFade.transitionWithFade("LevelSelectScene", Color.clear, Color.black, 1.5f);
     }
 
     public void ReplayButtonClickedHandler()
     {
-        ELVOFENAnalyticsWrapper.LogNavigation(ELVOFENAnalyticsWrapper.RESULTS_SCREEN, GlobalSettings.level._ + "", "Replay Level Button");
+        DMOAnalyticsWrapper.LogNavigation(DMOAnalyticsWrapper.RESULTS_SCREEN, GlobalSettings.level._ + "", "Replay Level Button");
         TransitionWithFade.transitionWithFade(GlobalSettings.mostRecentLevelName , Color.clear, Color.black, 1.5f);
     }
 

@@ -2,18 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Bombe;
 
-public class LoadedSound
-{
-	public AudioClip m_clip;
-	public float m_nClipVolume;	
-
-	public LoadedSound(AudioClip aClip, float nClipVolume)	
-	{
-		m_clip = aClip;
-		m_nClipVolume = nClipVolume;
-	}
-}
-
 public class SoundFXPlayer : MonoBehaviour
 {	
 	public AudioSource			m_audioSource;

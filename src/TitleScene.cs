@@ -23,8 +23,8 @@ public class TitleScene : MonoBehaviour
         Fabric.EventManager.Instance.PostEvent("MX/Music_AppIntro");
         Fabric.EventManager.Instance.PostEvent("SFX/Ambis/ReefAmbiLoop");
 
-        ELVOFENAnalyticsWrapper.LogPageView(ELVOFENAnalyticsWrapper.HOME_SCREEN);
-        ELVOFENAnalyticsWrapper.StartTiming();
+        DMOAnalyticsWrapper.LogPageView(DMOAnalyticsWrapper.HOME_SCREEN);
+        DMOAnalyticsWrapper.StartTiming();
 
         if (GlobalSettings.m_gameInfo.m_bgVolume == 0)
             m_audioMixer.SetFloat("MXVolume", -80);
@@ -63,7 +63,7 @@ public class TitleScene : MonoBehaviour
         if (text == TextLocalization.GetText("device-yesBtn"))
         {
             Debug.Log("******* QUITTING APP ************");
-            ELVOFENAnalyticsWrapper.LogPageTiming(ELVOFENAnalyticsWrapper.HOME_SCREEN);
+            DMOAnalyticsWrapper.LogPageTiming(DMOAnalyticsWrapper.HOME_SCREEN);
             Application.Quit();
         }
         else
@@ -75,9 +75,9 @@ public class TitleScene : MonoBehaviour
 
     public void PlayButtonClickedHandler(string scene)
     {
-        ELVOFENAnalyticsWrapper.LogPageTiming(ELVOFENAnalyticsWrapper.HOME_SCREEN);
+        DMOAnalyticsWrapper.LogPageTiming(DMOAnalyticsWrapper.HOME_SCREEN);
 
-        ELVOFENAnalyticsWrapper.LogNavigation(ELVOFENAnalyticsWrapper.HOME_SCREEN, ELVOFENAnalyticsWrapper.LEVEL_SELECT_SCREEN, "Level Select Button");
+        DMOAnalyticsWrapper.LogNavigation(DMOAnalyticsWrapper.HOME_SCREEN, DMOAnalyticsWrapper.LEVEL_SELECT_SCREEN, "Level Select Button");
         Fabric.EventManager.Instance.PostEvent("MX/Music_AppIntro", Fabric.EventAction.StopSound);
         TransitionWithFade.transitionWithFade(scene, Color.clear, Color.black, 1.0f);
     }

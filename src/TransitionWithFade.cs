@@ -11,7 +11,7 @@ public class TransitionWithFade : MonoBehaviour
     static bool _isLoading = false;
     public static bool isLoading { get { return _isLoading; } }
 	
-    public static void transitionWithFade( string sSceneName, Color startColor, Color fadeColor, float nDuration )
+    public static void transitionWithFade( string sSceneName, Color startColor, Color fadeColor, float nDuration = 1.0f )
     {
         GameObject oFaderGO = new GameObject("Fade");
         oFaderGO.AddComponent<CameraFade>();

@@ -1,0 +1,54 @@
+// Stand-in for Unity's UnityEngine.Application: platform facts the host can set, Quit and OpenURL recorded.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17, tvOS = 31 }
+    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+    public enum SystemLanguage
+    {
+        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
+        Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
+        Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
+        Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18
+    }
+
+    public static class Application
+    {
+        public static bool isPlaying { get { return true; } }
+        public static bool isEditor { get { return false; } }
+        public static RuntimePlatform platform { get; set; }
+        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
+        public static NetworkReachability internetReachability { get; set; }
+        public static SystemLanguage systemLanguage { get; set; }
+        public static string dataPath { get; set; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
+        public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "unity-standin-persistent");
+        public static string temporaryCachePath { get { return Path.GetTempPath(); } }
+        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
+        public static string version { get; set; } = "1.0";
+        public static string bundleIdentifier { get; set; } = "";
+        public static string identifier { get { return bundleIdentifier; } }
+        public static int targetFrameRate { get; set; }
+        public static bool runInBackground { get; set; }
+        public static bool quitRequested { get; private set; }
+        public static readonly List<string> openedURLs = new List<string>();
+
+        public static void Quit() { quitRequested = true; PlayerPrefs.Save(); }
+        public static void OpenURL(string url) { openedURLs.Add(url); }
+
+        internal static void Reset()
+        {
+            platform = RuntimePlatform.Android;
+            internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            systemLanguage = SystemLanguage.English;
+            targetFrameRate = -1;
+            runInBackground = false;
+            quitRequested = false;
+            openedURLs.Clear();
+        }
+
+        static Application() { Reset(); }
+    }
+}

@@ -1,0 +1,68 @@
+// Stand-in for Unity's UnityEngine.AnimationCurve and Keyframe: Hermite curve evaluation.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
+
+    [Serializable]
+    public struct Keyframe
+    {
+        public float time, value, inTangent, outTangent;
+        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0; }
+        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+    }
+
+    [Serializable]
+    public class AnimationCurve
+    {
+        List<Keyframe> m_Keys = new List<Keyframe>();
+        public WrapMode preWrapMode = WrapMode.ClampForever, postWrapMode = WrapMode.ClampForever;
+        public AnimationCurve() { }
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+        public Keyframe[] keys { get => m_Keys.ToArray(); set { m_Keys = new List<Keyframe>(value ?? new Keyframe[0]); m_Keys.Sort((a, b) => a.time.CompareTo(b.time)); } }
+        public int length => m_Keys.Count;
+        public Keyframe this[int i] => m_Keys[i];
+        public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
+        public int AddKey(Keyframe k)
+        {
+            if (m_Keys.Exists(x => x.time == k.time)) return -1;
+            int i = m_Keys.FindIndex(x => x.time > k.time); if (i < 0) i = m_Keys.Count;
+            m_Keys.Insert(i, k); return i;
+        }
+        public int MoveKey(int index, Keyframe k) { m_Keys.RemoveAt(index); return AddKey(k); }
+        public void RemoveKey(int index) => m_Keys.RemoveAt(index);
+
+        public static AnimationCurve Linear(float t0, float v0, float t1, float v1)
+        {
+            float s = t1 == t0 ? 0 : (v1 - v0) / (t1 - t0);
+            return new AnimationCurve(new Keyframe(t0, v0, 0, s), new Keyframe(t1, v1, s, 0));
+        }
+        public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
+        public static AnimationCurve Constant(float t0, float t1, float v) => new AnimationCurve(new Keyframe(t0, v), new Keyframe(t1, v));
+
+        public float Evaluate(float time)
+        {
+            int n = m_Keys.Count;
+            if (n == 0) return 0;
+            if (n == 1) return m_Keys[0].value;
+            float start = m_Keys[0].time, end = m_Keys[n - 1].time, len = end - start;
+            if (len > 0 && (time < start || time > end))
+            {
+                var mode = time < start ? preWrapMode : postWrapMode;
+                if (mode == WrapMode.Loop) time = start + Mathf.Repeat(time - start, len);
+                else if (mode == WrapMode.PingPong) time = start + Mathf.PingPong(time - start, len);
+            }
+            if (time <= start) return m_Keys[0].value;
+            if (time >= end) return m_Keys[n - 1].value;
+            int i = 1; while (m_Keys[i].time < time) i++;
+            Keyframe a = m_Keys[i - 1], b = m_Keys[i];
+            float dt = b.time - a.time;
+            if (dt <= 0) return b.value;
+            if (float.IsInfinity(a.outTangent) || float.IsInfinity(b.inTangent)) return a.value;
+            float t = (time - a.time) / dt, t2 = t * t, t3 = t2 * t;
+            return (2 * t3 - 3 * t2 + 1) * a.value + (t3 - 2 * t2 + t) * a.outTangent * dt + (-2 * t3 + 3 * t2) * b.value + (t3 - t2) * b.inTangent * dt;
+        }
+    }
+}

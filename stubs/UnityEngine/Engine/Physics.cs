@@ -1,0 +1,245 @@
+// Stand-in for Unity's 2D/3D physics components (Rigidbody2D, Collider2D family, AreaEffector2D, Collision2D,
+// Physics2D, Rigidbody, Collider, Collision): plain state, no simulation; Physics2D.Raycast answers over the
+// enabled colliders that exist. Contacts are delivered by the host part with SendMessage and a Collision2D.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum ForceMode2D { Force = 0, Impulse = 1 }
+    public enum ForceMode { Force = 0, Impulse = 1 }
+    public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
+    [Flags] public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
+
+    public class PhysicsMaterial2D : Object
+    {
+        public float friction = 0.4f, bounciness;
+        public PhysicsMaterial2D() { }
+        public PhysicsMaterial2D(string name) { this.name = name; }
+    }
+
+    // AddForce changes velocity at once as one fixed step of the force would; nothing moves the body.
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity;
+        public float angularVelocity, mass = 1f, drag, angularDrag = 0.05f, gravityScale = 1f, inertia = 1f;
+        public bool simulated = true, freezeRotation, useAutoMass;
+        public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
+        public RigidbodyConstraints2D constraints;
+        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
+        public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
+        public float rotation { get => transform.eulerAngles.z; set => transform.rotation = Quaternion.Euler(0, 0, value); }
+        bool Moves => simulated && bodyType == RigidbodyType2D.Dynamic;
+        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
+        {
+            if (!Moves) return;
+            velocity += force / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f);
+        }
+        public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force)
+        {
+            if (!Moves || freezeRotation) return;
+            angularVelocity += torque / inertia * Mathf.Rad2Deg * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f);
+        }
+        public void MovePosition(Vector2 p) { position = p; }
+    }
+
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger, usedByEffector, usedByComposite;
+        public Vector2 offset;
+        public PhysicsMaterial2D sharedMaterial;
+        public float density = 1f;
+        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
+        public Bounds bounds { get { var s = Shape(); if (s.Length == 0) return new Bounds(transform.TransformPoint(offset), Vector3.zero); var b = new Bounds(s[0], Vector3.zero); foreach (var p in s) b.Encapsulate(p); return b; } }
+        public virtual bool OverlapPoint(Vector2 p) => Inside(Shape(), p);
+        public bool IsTouching(Collider2D other) => bounds.Intersects(other.bounds);
+        // World-space outline (a polygon); a circle overrides the hit tests.
+        internal virtual Vector2[] Shape() => new Vector2[0];
+        internal virtual bool Hit(Vector2 o, Vector2 d, float max, out float dist, out Vector2 normal)
+        {
+            var s = Shape(); dist = float.MaxValue; normal = Vector2.zero;
+            if (s.Length == 0) return false;
+            if (Inside(s, o)) { dist = 0; normal = -d; return true; }
+            for (int i = 0; i < s.Length; i++)
+            {
+                Vector2 a = s[i], e = s[(i + 1) % s.Length] - a;
+                float den = d.x * e.y - d.y * e.x; if (Math.Abs(den) < 1e-9f) continue;
+                Vector2 w = a - o;
+                float t = (w.x * e.y - w.y * e.x) / den, u = (w.x * d.y - w.y * d.x) / den;
+                if (t >= 0 && t <= max && u >= 0 && u <= 1 && t < dist) { dist = t; var n = new Vector2(e.y, -e.x).normalized; normal = Vector2.Dot(n, d) > 0 ? -n : n; }
+            }
+            return dist != float.MaxValue;
+        }
+        internal static bool Inside(Vector2[] s, Vector2 p)
+        {
+            bool c = false;
+            for (int i = 0, j = s.Length - 1; i < s.Length; j = i++)
+                if ((s[i].y > p.y) != (s[j].y > p.y) && p.x < (s[j].x - s[i].x) * (p.y - s[i].y) / (s[j].y - s[i].y) + s[i].x) c = !c;
+            return c;
+        }
+        internal Vector2[] ToWorld(IEnumerable<Vector2> local) => local.Select(p => (Vector2)transform.TransformPoint(p + offset)).ToArray();
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = Vector2.one;
+        public float edgeRadius;
+        internal override Vector2[] Shape() { var h = size / 2f; return ToWorld(new[] { new Vector2(-h.x, -h.y), new Vector2(h.x, -h.y), new Vector2(h.x, h.y), new Vector2(-h.x, h.y) }); }
+    }
+
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius = 0.5f;
+        Vector2 Center => transform.TransformPoint(offset);
+        float WorldRadius { get { var s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)); } }
+        internal override Vector2[] Shape() { var c = Center; float r = WorldRadius; return new[] { c + new Vector2(-r, -r), c + new Vector2(r, -r), c + new Vector2(r, r), c + new Vector2(-r, r) }; }
+        public override bool OverlapPoint(Vector2 p) => (p - Center).sqrMagnitude <= WorldRadius * WorldRadius;
+        internal override bool Hit(Vector2 o, Vector2 d, float max, out float dist, out Vector2 normal)
+        {
+            var c = Center; float r = WorldRadius; var m = o - c; dist = 0; normal = Vector2.zero;
+            float b = Vector2.Dot(m, d), cc = m.sqrMagnitude - r * r;
+            if (cc <= 0) { normal = -d; return true; }
+            float disc = b * b - cc; if (b > 0 || disc < 0) return false;
+            dist = -b - (float)Math.Sqrt(disc); if (dist > max) return false;
+            normal = (o + d * dist - c).normalized; return true;
+        }
+    }
+
+    public class PolygonCollider2D : Collider2D
+    {
+        List<Vector2[]> paths = new List<Vector2[]> { new Vector2[0] };
+        public Vector2[] points { get => paths[0]; set => paths[0] = value ?? new Vector2[0]; }
+        public int pathCount { get => paths.Count; set { while (paths.Count < value) paths.Add(new Vector2[0]); if (value > 0 && paths.Count > value) paths.RemoveRange(value, paths.Count - value); } }
+        public Vector2[] GetPath(int i) => paths[i];
+        public void SetPath(int i, Vector2[] path) { if (i >= pathCount) pathCount = i + 1; paths[i] = path; }
+        public int GetTotalPointCount() => paths.Sum(p => p.Length);
+        internal override Vector2[] Shape() => ToWorld(points);
+    }
+
+    public class AreaEffector2D : Behaviour
+    {
+        public float forceAngle, forceMagnitude, forceVariation, drag, angularDrag;
+        public bool useColliderMask, useGlobalAngle;
+        public int colliderMask = -1;
+    }
+
+    public struct ContactPoint2D
+    {
+        public Vector2 point { get; set; }
+        public Vector2 normal { get; set; }
+        public float separation { get; set; }
+        public Collider2D collider { get; set; }
+        public Collider2D otherCollider { get; set; }
+    }
+
+    // The message argument of OnCollisionEnter2D/Stay2D/Exit2D: `collider` is the other object's collider, `otherCollider` the receiver's.
+    public class Collision2D
+    {
+        public Collider2D collider { get; set; }
+        public Collider2D otherCollider { get; set; }
+        public Vector2 relativeVelocity { get; set; }
+        public ContactPoint2D[] contacts { get; set; }
+        public bool enabled { get; set; } = true;
+        GameObject _go;
+        public GameObject gameObject => collider != null ? collider.gameObject : _go;
+        public Transform transform => gameObject != null ? gameObject.transform : null;
+        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : gameObject != null ? gameObject.GetComponent<Rigidbody2D>() : null;
+        public Rigidbody2D otherRigidbody => otherCollider != null ? otherCollider.attachedRigidbody : null;
+        public Collision2D() { contacts = new ContactPoint2D[0]; }
+        public Collision2D(Collider2D other, Collider2D own = null, params ContactPoint2D[] contacts)
+        {
+            collider = other; otherCollider = own; _go = other != null ? other.gameObject : null;
+            this.contacts = contacts.Length > 0 ? contacts : other == null ? new ContactPoint2D[0] :
+                new[] { new ContactPoint2D { point = other.transform.position, collider = other, otherCollider = own } };
+        }
+        public Collision2D(GameObject other) : this(other != null ? other.GetComponent<Collider2D>() : null) { _go = other; }
+    }
+
+    public struct RaycastHit2D
+    {
+        public Vector2 point { get; set; }
+        public Vector2 normal { get; set; }
+        public Vector2 centroid { get; set; }
+        public float distance { get; set; }
+        public float fraction { get; set; }
+        public Collider2D collider { get; set; }
+        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
+        public Transform transform => collider != null ? collider.transform : null;
+        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
+    }
+
+    public static class Physics2D
+    {
+        public const int DefaultRaycastLayers = -5, AllLayers = -1, IgnoreRaycastLayer = 4;
+        public static Vector2 gravity = new Vector2(0, -9.81f);
+        public static bool queriesHitTriggers = true, queriesStartInColliders = true;
+        static readonly HashSet<(Collider2D, Collider2D)> ignored = new HashSet<(Collider2D, Collider2D)>();
+        static Physics2D() { Host.Resetting += () => { ignored.Clear(); gravity = new Vector2(0, -9.81f); queriesHitTriggers = queriesStartInColliders = true; }; }
+
+        public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore = true) { if (ignore) { ignored.Add((a, b)); ignored.Add((b, a)); } else { ignored.Remove((a, b)); ignored.Remove((b, a)); } }
+        public static bool GetIgnoreCollision(Collider2D a, Collider2D b) => ignored.Contains((a, b));
+
+        static IEnumerable<Collider2D> Colliders(int mask) => Object.FindObjectsOfType<Collider2D>()
+            .Where(c => c.isActiveAndEnabled && (queriesHitTriggers || !c.isTrigger) && (mask & (1 << c.gameObject.layer)) != 0);
+
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+            => RaycastAll(origin, direction, distance, layerMask).FirstOrDefault();
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        {
+            var d = direction.normalized; var hits = new List<RaycastHit2D>();
+            foreach (var c in Colliders(layerMask))
+            {
+                if (!c.Hit(origin, d, distance, out float t, out Vector2 n) || (t == 0 && !queriesStartInColliders)) continue;
+                hits.Add(new RaycastHit2D { collider = c, distance = t, point = origin + d * t, normal = n, centroid = origin + d * t, fraction = float.IsInfinity(distance) ? 0 : t / distance });
+            }
+            return hits.OrderBy(h => h.distance).ToArray();
+        }
+        public static Collider2D OverlapPoint(Vector2 point, int layerMask = AllLayers) => Colliders(layerMask).FirstOrDefault(c => c.OverlapPoint(point));
+    }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity, angularVelocity;
+        public float mass = 1f, drag, angularDrag = 0.05f;
+        public bool isKinematic, useGravity = true, detectCollisions = true, freezeRotation;
+        public Vector3 position { get => transform.position; set => transform.position = value; }
+        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { if (!isKinematic) velocity += force / mass * (mode == ForceMode.Force ? Time.fixedDeltaTime : 1f); }
+        public void MovePosition(Vector3 p) { position = p; }
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isTrigger;
+        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
+        public Bounds bounds => new Bounds(transform.position, Vector3.zero);
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center, size = Vector3.one;
+    }
+
+    public struct ContactPoint
+    {
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+    }
+
+    // The message argument of OnCollisionEnter/Stay/Exit: `collider` is the other object's collider.
+    public class Collision
+    {
+        GameObject _go;
+        public Collider collider { get; set; }
+        public Vector3 relativeVelocity { get; set; }
+        public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
+        public GameObject gameObject => collider != null ? collider.gameObject : _go;
+        public Transform transform => gameObject != null ? gameObject.transform : null;
+        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
+        public Collision() { }
+        public Collision(Collider other) { collider = other; _go = other != null ? other.gameObject : null; }
+        public Collision(GameObject other) { _go = other; collider = other != null ? other.GetComponent<Collider>() : null; }
+    }
+}

@@ -1,0 +1,65 @@
+// Stand-in for Unity's Caching, WWW and the Android JNI bridge (AndroidJavaClass/AndroidJavaObject): plain;
+// WWW reads file:// URLs and makes no network requests; the Java bridge answers default values and logs.
+using System;
+using System.Collections;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Caching
+    {
+        public static bool CleanCache() => true;
+        public static bool ready => true;
+    }
+
+    public class WWW : IEnumerator, IDisposable
+    {
+        public string url { get; }
+        public string text { get; } = "";
+        public byte[] bytes { get; } = new byte[0];
+        public string error { get; }
+        public bool isDone => true;
+        public float progress => 1f;
+        public WWW(string url)
+        {
+            this.url = url;
+            try
+            {
+                if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
+                {
+                    bytes = File.ReadAllBytes(new Uri(url).LocalPath);
+                    text = System.Text.Encoding.UTF8.GetString(bytes);
+                }
+                else error = "Cannot connect to destination host";
+            }
+            catch (Exception e) { error = e.Message; }
+        }
+        public static string EscapeURL(string s) => Uri.EscapeDataString(s);
+        public static string UnEscapeURL(string s) => Uri.UnescapeDataString(s);
+        public bool MoveNext() => !isDone;
+        public void Reset() { }
+        public object Current => null;
+        public void Dispose() { }
+    }
+
+    public class AndroidJavaObject : IDisposable
+    {
+        protected readonly string className;
+        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+        protected static T None<T>(string what) { Debug.Log("AndroidJava: " + what + " is not available off Android"); return default(T); }
+        public void Call(string methodName, params object[] args) => None<object>(className + "." + methodName);
+        public T Call<T>(string methodName, params object[] args) => None<T>(className + "." + methodName);
+        public void CallStatic(string methodName, params object[] args) => None<object>(className + "." + methodName);
+        public T CallStatic<T>(string methodName, params object[] args) => None<T>(className + "." + methodName);
+        public T Get<T>(string fieldName) => None<T>(className + "." + fieldName);
+        public void Set<T>(string fieldName, T value) => None<object>(className + "." + fieldName);
+        public T GetStatic<T>(string fieldName) => None<T>(className + "." + fieldName);
+        public void SetStatic<T>(string fieldName, T value) => None<object>(className + "." + fieldName);
+        public void Dispose() { }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className) { }
+    }
+}

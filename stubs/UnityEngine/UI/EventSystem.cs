@@ -1,0 +1,103 @@
+// Stand-in for Unity's UnityEngine.EventSystems: UIBehaviour, EventSystem (current, selection), event data types.
+using System.Collections.Generic;
+
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        protected virtual void Awake() { }
+        protected virtual void OnEnable() { }
+        protected virtual void Start() { }
+        protected virtual void OnDisable() { }
+        protected virtual void OnDestroy() { }
+        public virtual bool IsActive() { return enabled && gameObject.activeInHierarchy; }
+    }
+
+    public class EventSystem : UIBehaviour
+    {
+        static readonly List<EventSystem> s_Systems = new List<EventSystem>();
+        static EventSystem() { Host.Resetting += () => s_Systems.Clear(); }
+
+        public static EventSystem current
+        {
+            get { return s_Systems.Count > 0 ? s_Systems[0] : null; }
+            set { s_Systems.Remove(value); s_Systems.Insert(0, value); }
+        }
+
+        public GameObject firstSelectedGameObject;
+        public bool sendNavigationEvents = true;
+        GameObject m_CurrentSelected;
+        bool m_SelectionGuard;
+
+        public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
+        public bool alreadySelecting { get { return m_SelectionGuard; } }
+
+        protected override void OnEnable() { s_Systems.Add(this); }
+        protected override void OnDisable() { s_Systems.Remove(this); }
+        // Stands for the input module's activation, which selects the first selected object.
+        protected override void Start() { if (m_CurrentSelected == null && firstSelectedGameObject != null) SetSelectedGameObject(firstSelectedGameObject); }
+
+        public void SetSelectedGameObject(GameObject selected) { SetSelectedGameObject(selected, new BaseEventData(this)); }
+
+        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
+        {
+            if (m_SelectionGuard) { Debug.LogError("Attempting to select " + selected + " while already selecting an object."); return; }
+            m_SelectionGuard = true;
+            if (selected != m_CurrentSelected)
+            {
+                ExecuteEvents.Execute(m_CurrentSelected, pointer, ExecuteEvents.deselectHandler);
+                m_CurrentSelected = selected;
+                ExecuteEvents.Execute(m_CurrentSelected, pointer, ExecuteEvents.selectHandler);
+            }
+            m_SelectionGuard = false;
+        }
+
+        public bool IsPointerOverGameObject() { return false; }
+        // No raycasters: nothing is ever hit.
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }
+    }
+
+    public class BaseEventData
+    {
+        readonly EventSystem m_EventSystem;
+        public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
+        public bool used { get; private set; }
+        public void Use() { used = true; }
+        public void Reset() { used = false; }
+        public GameObject selectedObject
+        {
+            get { return m_EventSystem.currentSelectedGameObject; }
+            set { m_EventSystem.SetSelectedGameObject(value, this); }
+        }
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public enum InputButton { Left, Right, Middle }
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public GameObject pointerEnter, pointerPress, pointerDrag;
+        public int pointerId = -1;
+        public Vector2 position, delta, pressPosition, scrollDelta;
+        public float clickTime;
+        public int clickCount;
+        public bool eligibleForClick, dragging, useDragThreshold = true;
+        public InputButton button;
+    }
+
+    public enum MoveDirection { Left, Up, Right, Down, None }
+
+    public class AxisEventData : BaseEventData
+    {
+        public AxisEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public Vector2 moveVector;
+        public MoveDirection moveDir = MoveDirection.None;
+    }
+
+    public struct RaycastResult
+    {
+        public GameObject gameObject;
+        public float distance;
+        public Vector2 screenPosition;
+        public bool isValid { get { return gameObject != null; } }
+    }
+}
