@@ -1,6 +1,7 @@
 // Test helper: a fresh world and a fresh save folder for each test; tests run one at a time.
 using System;
 using System.IO;
+using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
@@ -12,19 +13,23 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString());
-        Host.Reset();
         RestartGame();
     }
 
-    // A fresh app start for the game's own static state: every static initializer of the game runs
-    // again (GlobalSettings makes its object and reads the saved progress anew).
+    // A fresh app start: an empty world, and every static initializer of the game runs again
+    // (GlobalSettings makes its object and reads the saved progress anew).
     protected static void RestartGame()
     {
+        Host.Reset();
         foreach (var type in typeof(GlobalSettings).Assembly.GetTypes())
             if (!type.ContainsGenericParameters && type.TypeInitializer != null)
             {
                 RuntimeHelpers.RunClassConstructor(type.TypeHandle);
-                type.TypeInitializer.Invoke(null, null);
+                var rerun = new DynamicMethod("rerun", null, Type.EmptyTypes, type.Module, true);
+                var il = rerun.GetILGenerator();
+                il.Emit(OpCodes.Call, type.TypeInitializer);
+                il.Emit(OpCodes.Ret);
+                ((Action)rerun.CreateDelegate(typeof(Action)))();
             }
     }
 
