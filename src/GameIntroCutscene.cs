@@ -60,7 +60,5 @@ public class GameIntroCutscene : Disposer
 	protected void TransitionHalfwaySignalHandler()
 	{
 		_cameras.SetActive( true );
-		
-		Destroy( GameManager.Instance.m_levelManager.m_propOutroCutscene );
 	}
 }

@@ -60,6 +60,7 @@ public class TitleScene : MonoBehaviour
 
     private void OnDialogClose(string text)
     {
+        EtceteraAndroidManager.alertButtonClickedEvent -= OnDialogClose;
         if (text == TextLocalization.GetText("device-yesBtn"))
         {
             Debug.Log("******* QUITTING APP ************");
