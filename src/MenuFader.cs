@@ -30,6 +30,7 @@ public class MenuFader : MonoBehaviour
 		_nTime = 0.0f;
 		_nTimeScale = nTime;
 		_bFadeIn = true;
+		_bFadeOut = false;
 		
 		m_menu.alpha = 0.0f;
 		m_menu.gameObject.SetActive(true);
@@ -54,6 +55,7 @@ public class MenuFader : MonoBehaviour
 		_nTime = 0.0f;
 		_nTimeScale = nTime;
 		_bFadeOut = true;
+		_bFadeIn = false;
 		
 		m_menu.interactable = false;
 
