@@ -6,7 +6,6 @@ using Xunit;
 
 public class AnalyticsTests : GameTest
 {
-    public AnalyticsTests() { GameStatics.Rerun(); }
 
     static List<KeyValuePair<string, Dictionary<string, object>>> Logged => DMOAnalytics.SharedAnalytics.loggedEvents;
 

@@ -4,7 +4,6 @@ using State = GameInfo.LevelState;
 
 public class SaveTests : GameTest
 {
-    public SaveTests() { GameStatics.Rerun(); }
 
     [Fact]
     public void ProgressSavedBySettingLevelIsReadBackAfterRestart()
@@ -17,7 +16,7 @@ public class SaveTests : GameTest
         info.m_seenTitleIntro = true;
         info.m_seenGameCompleteCutscene = true;
         GlobalSettings.level._ = 1;
-        GameStatics.Restart();
+        RestartGame();
 
         info = GlobalSettings.m_gameInfo;
         Assert.Equal(new[] { State.star2, State.star0, State.locked }, info.m_levelStates[..3]);
@@ -48,7 +47,7 @@ public class SaveTests : GameTest
         info.m_seenLevelCutscene[2] = true;
         info.SaveData();
         Assert.False(PlayerPrefs.HasKey("2") || PlayerPrefs.HasKey("2-cutscene"));
-        GameStatics.Restart();
+        RestartGame();
         Assert.False(GlobalSettings.m_gameInfo.m_seenLevelCutscene[2]);
         Assert.Equal(State.unlocked, GlobalSettings.m_gameInfo.m_levelStates[0]);
     }

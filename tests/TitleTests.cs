@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection.Emit;
 using Disney.DMOAnalytics;
 using Fabric;
 using Prime31;
@@ -10,27 +9,8 @@ using Xunit;
 
 // GameTest.RestartGame's TypeInitializer.Invoke only makes sure a static constructor has run once (.NET Core),
 // so the game's statics carry over from test to test; this runs each one again.
-static class GameStatics
-{
-    public static void Rerun()
-    {
-        foreach (var type in typeof(GlobalSettings).Assembly.GetTypes())
-            if (!type.ContainsGenericParameters && type.TypeInitializer != null)
-            {
-                var dm = new DynamicMethod("cctor", null, System.Type.EmptyTypes, type.Module, true);
-                var il = dm.GetILGenerator();
-                il.Emit(OpCodes.Call, type.TypeInitializer);
-                il.Emit(OpCodes.Ret);
-                ((System.Action)dm.CreateDelegate(typeof(System.Action)))();
-            }
-    }
-
-    public static void Restart() { Host.Reset(); Rerun(); }
-}
-
 public class TitleTests : GameTest
 {
-    public TitleTests() { GameStatics.Rerun(); }
 
     static TitleScene MakeTitle(out AudioComponent introVO)
     {
@@ -51,7 +31,7 @@ public class TitleTests : GameTest
     {
         GlobalSettings.m_gameInfo.m_bgVolume = 0;
         GlobalSettings.m_gameInfo.SaveData();
-        GameStatics.Restart();
+        RestartGame();
         var title = MakeTitle(out _);
         Host.Step();
 
@@ -166,7 +146,7 @@ public class TitleTests : GameTest
         Assert.Contains("MX/Music_AppIntro", EventManager.stoppedEvents);
         Host.RunFor(2.05f);
         Assert.Equal("LevelSelectScene", SceneManager.GetActiveScene().name);
-        GameStatics.Restart();
+        RestartGame();
         Assert.True(GlobalSettings.m_gameInfo.m_seenTitleIntro);
     }
 }
