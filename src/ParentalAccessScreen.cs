@@ -53,7 +53,7 @@ public class ParentalAccessScreen : Disposer{
 	
 	void Update() 
 	{
-		if( Input.GetButton( "Cancel" ) )
+		if( Input.GetButtonDown( "Cancel" ) )
 		{
 			OnHomeClicked();
 		}
