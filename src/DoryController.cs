@@ -307,7 +307,7 @@ public class DoryController : Singleton<DoryController>
 		// stop flapping if basically stopped
 		if ( mag < m_speed/10 && _anim.GetBool( "IsMoving"))
 		{
-			LeanTween.rotateX( _doryYAxisPivot.gameObject, 0, 0.5f ).setEase( LeanTweenType.easeOutExpo );
+			LeanTween.rotateX( _doryModelPivot.gameObject, 0, 0.5f ).setEase( LeanTweenType.easeOutExpo );
 			
 			_anim.SetBool( "IsMoving", false);
 		}

@@ -73,8 +73,10 @@ namespace UnityEngine
         public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
         public static void SetTouches(params Touch[] touches) { _touches = touches ?? new Touch[0]; }
 
-        public static Vector3 mousePosition => _mouse;
-        public static bool GetMouseButton(int button) => held.Contains("mouse" + button);
+        // As in Unity, a touch stands for mouse button 0 while simulateMouseWithTouches is on.
+        static bool Touched => simulateMouseWithTouches && _touches.Length > 0;
+        public static Vector3 mousePosition => Touched ? (Vector3)_touches[0].position : _mouse;
+        public static bool GetMouseButton(int button) => held.Contains("mouse" + button) || button == 0 && Touched;
         public static bool GetMouseButtonDown(int button) => down.Contains("mouse" + button);
         public static bool GetMouseButtonUp(int button) => up.Contains("mouse" + button);
         public static bool GetKey(KeyCode key) => held.Contains("key:" + key);
