@@ -30,11 +30,11 @@ public class Level1Tutorial : TutorialController
 
         for (int i = 0; i < m_tutorialPhases.Length; i++)
         {
-            _tutorialPhaseBubbles.Add(new List<Bubble>(m_tutorialPhases[i].GetComponentsInChildren<Bubble>()));
+            _tutorialPhaseBubbles.Add(new List<Bubble>(m_tutorialPhases[i].GetComponentsInChildren<Bubble>(true)));
             m_tutorialPhases[i].SetActive(false);
         }
 
-        _tutorialCamera = gameObject.GetComponentInChildren<Camera>();
+        _tutorialCamera = gameObject.GetComponentInChildren<Camera>(true);
         _tutorialScript = gameObject.AddComponent<Script>();
 
         _mainCam = Camera.main;

@@ -89,7 +89,7 @@ public class LevelManager : MonoBehaviour
         m_propOutroCutscene.SetActive(false);
     }
 
-    void Update()
+    protected virtual void Update()
     {
         if (!_hasGameBeginFabricVOCompleted)
         {

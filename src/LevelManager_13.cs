@@ -70,8 +70,9 @@ public class LevelManager_13 : LevelManager_Scroller
         });
     }
 
-    void Update()
+    protected override void Update()
     {
+        base.Update();
         m_bailey.m_offset.x += m_baileyContinualXAdjustment * Time.deltaTime;
 
         if (m_bailey.m_offset.x <= m_minBaileyX)

@@ -66,8 +66,9 @@ public class LevelManager_3 : LevelManager_Scroller
     });
   }
 	
-	void Update()
+	protected override void Update()
 	{
+    base.Update();
     m_mrRay.m_offset.x += m_mrRayContinualXAdjustment*Time.deltaTime;
     
     // Ensure the Ray does not go off the boundary of the left side of the screen

@@ -89,8 +89,9 @@ public class LevelManager_5 : LevelManager_Scroller
     FollowerIntro();
   }
 
-  void Update()
+  protected override void Update()
   {
+    base.Update();
     if(_followerShouldTrackDory == false)
     {
       return;

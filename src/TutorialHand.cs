@@ -133,7 +133,7 @@ public class TutorialHand : MonoBehaviour
 	/// <param name="ease">Ease.</param>
 	public TutorialHand MoveBy(Vector2 amount, float time, EaseFunction ease = null)
 	{
-		m_mainSequence.Add( new MoveBy( amount.x, amount.y, time, ease ) );
+		m_mainSequence.Add( new MoveBy( m_target, amount.x, amount.y, time, ease ) );
 		return this;
 	}
 

@@ -66,14 +66,16 @@ namespace Bombe
 		Transform _target;
 		Vector3 _from;
 
-		public MoveBy(float x, float y, float seconds, EaseFunction ease = null) : base(seconds)
+		public MoveBy(float x, float y, float seconds, EaseFunction ease = null) : this(null, x, y, seconds, ease) { }
+
+		public MoveBy(Transform target, float x, float y, float seconds, EaseFunction ease = null) : base(seconds)
 		{
-			_x = x; _y = y; _ease = ease;
+			_target = target; _x = x; _y = y; _ease = ease;
 		}
 
 		protected override void Begin(GameObject actor)
 		{
-			_target = actor.transform;
+			if (_target == null) _target = actor.transform;
 			_from = GetPos(_target);
 		}
 
