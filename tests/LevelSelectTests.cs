@@ -1,4 +1,3 @@
-using System.Reflection;
 using Fabric;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -6,23 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// RestartGame runs the game's static initializers again, but a static without one (TransitionWithFade._isLoading,
-// left true by a test that ends mid-fade) keeps its value; an app start begins with every static field empty.
-public abstract class FreshGameTest : GameTest
-{
-    protected FreshGameTest() { Restart(); }
-
-    protected static void Restart()
-    {
-        foreach (var type in typeof(GlobalSettings).Assembly.GetTypes())
-            if (!type.ContainsGenericParameters)
-                foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? System.Activator.CreateInstance(f.FieldType) : null);
-        RestartGame();
-    }
-}
-
-public class LevelSelectTests : FreshGameTest
+public class LevelSelectTests : GameTest
 {
     Sprite Achieved, Gold;
     static readonly Color Locked = new Color(0.3f, 0.3f, 0.3f, 1f);
@@ -86,7 +69,7 @@ public class LevelSelectTests : FreshGameTest
     {
         for (int i = 0; i < states.Length; i++) PlayerPrefs.SetInt(i.ToString(), states[i]);
         PlayerPrefs.Save();
-        Restart();
+        RestartGame();
     }
 
     static bool StarsShown(LevelSelectButton b) { return b.m_star0.enabled && b.m_star1.enabled && b.m_star2.enabled; }

@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class ResultsTests : FreshGameTest
+public class ResultsTests : GameTest
 {
     // The results scene part for the last played level, then one frame for Start.
     static ResultsScene Build(int level, GameInfo.LevelState saved, int stars, int score = 40, float percent = 0.3f)
