@@ -118,7 +118,7 @@ public class CurrentsController : MonoBehaviour
 				foreach(var p in ps) {
 					var shape = p.shape;
 					shape.radius = radius;
-					var emission = part.GetComponent<ParticleSystem>().emission;
+					var emission = p.emission;
 					emission.rate = new ParticleSystem.MinMaxCurve(radius * 2);
 				}
 			}

@@ -10,7 +10,7 @@ public class DirectedForceEnemy : Enemy
 		Vector2 newForce = m_directedKnockbackForce;
 		
 		if ( m_determineXDirectionAutomatically )
-			newForce = new Vector2( DoryController.Instance.transform.position.x < transform.position.x 
+			newForce = new Vector2( DoryController.Instance.transform.position.x > transform.position.x 
 			                       ? m_directedKnockbackForce.x : -m_directedKnockbackForce.x,
 			                       m_directedKnockbackForce.y );
 		

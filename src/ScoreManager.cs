@@ -23,9 +23,8 @@ public class ScoreManager : Singleton<ScoreManager>
 	{
 		_bubbleCounterHUD = GameObject.Find ("BubbleCounterPrefab");
 		_bubbleCounterAnimator = _bubbleCounterHUD.GetComponent<Animator>();
-		_bubbleCounterHUD.SetActive(false);
-		
 		_bubbleScore = _bubbleCounterHUD.GetComponentInChildren<Text>();
+		_bubbleCounterHUD.SetActive(false);
 		
 		_totalBubbles = 0;
 		Bubble[] bubbles = gameObject.GetComponentsInChildren<Bubble>(true);

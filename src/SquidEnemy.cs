@@ -26,6 +26,7 @@ public class SquidEnemy : Bombe.Disposer
 
 		_screenEdge = GetComponentInChildren< AttachToScreenEdge >( true );
 		_defaultXScreenEdge = _screenEdge.m_viewportDefault.x;
+		_currAttackCooldown = m_attackCooldown;
 
 		_leftArmParent = m_leftArm.transform.parent;
 		_rightArmParent = m_rightArm.transform.parent;
