@@ -20,11 +20,10 @@ public class DestroyOnMecanimTag : MonoBehaviour
 	{
 		if (animator.GetCurrentAnimatorStateInfo(m_layerIndex).IsTag(m_tagName))
 		{
-			// Unity reports a destroyed object as null, so if the assigned object is already gone,
-			// this game object is destroyed instead.
 			if(m_objectToDestroy != null)
 			{
 				Destroy(m_objectToDestroy);
+				enabled = false;
 			}
 			else
 			{
