@@ -1,6 +1,6 @@
 /*
- * Holds a target object and a coroutine that waits for the end of the frame and then makes that
- * target the EventSystem's selected object.
+ * When this object is selected, waits for the end of the frame and then makes the target object
+ * the EventSystem's selected object.
  */
 using UnityEngine;
 using System.Collections;
@@ -12,6 +12,7 @@ public class SetOnButtonSelect : MonoBehaviour, ISelectHandler {
 	
 	public void OnSelect(BaseEventData eventData)
 	{
+		StartCoroutine(SelectButton());
 	}
 	
 	IEnumerator SelectButton()

@@ -38,6 +38,7 @@ namespace UnityEngine
                 }
             }
             finally { Time.inFixedUpdate = false; }
+            MouseEvents.Send();
             World.ForEachBehaviour(c => { if (c.started) Messages.Call(c, "Update"); });
             Invokes.Run();
             Coroutines.Run(0);

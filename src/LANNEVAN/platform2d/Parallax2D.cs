@@ -1,7 +1,7 @@
 /*
  * Builds a horizontally repeating strip from this object's first child and shifts the strip
  * against camera movement to create parallax. Start reads the segment width from m_startPt and
- * m_endPt, then clones the child to cover the camera's half-width plus one segment, placing the
+ * m_endPt, then clones the child to cover the camera's width plus one segment, placing the
  * copies end to end. Each physics step moves this object by the camera's x change times
  * -m_xScaleFactor, so at the default -0.8 it follows the camera at 80 percent of its speed. It
  * also jumps the strip one segment forward when the strip's far end would come inside the view.
@@ -33,13 +33,13 @@ namespace lannevan.platform2d
 			m_prevCamPos = _cameraArea.m_bounds.center;
 
 			var orig 			= this.transform.GetChild(0);
-			var viewSize		= _cameraArea.m_bounds.extents.x;
+			var viewSize		= _cameraArea.m_bounds.size.x;
 			_segWidth 			= m_endPt.x - m_startPt.x;
 
 			Debug.Log("w:"+_segWidth);
 
-			// A view half-width of 8.9 and a segment width of 4 give ceil(2.225) = 3, plus one, so
-			// four segments including the original.
+			// A view width of 17.8 and a segment width of 4 give ceil(4.45) = 5, plus one, so
+			// six segments including the original.
 			var count			= Mathf.RoundToInt(Mathf.Ceil(viewSize/_segWidth))+1;
 
 			_transforms			= new Transform[count];

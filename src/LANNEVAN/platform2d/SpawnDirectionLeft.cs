@@ -1,8 +1,8 @@
 	/*
 	 * Places spawn groups leftward. It orders groups by right edge from the greatest x down and
 	 * snaps each new group so its right marker meets the previous group's left marker. It destroys
-	 * groups whose right edge plus buffer is at or left of the camera's left edge, and compares
-	 * the furthest group's right edge with that same camera edge.
+	 * groups whose left edge minus buffer is at or right of the camera's right edge, and compares
+	 * the furthest group's right edge with the camera's left edge.
 	 */
 	using UnityEngine;
 
@@ -48,9 +48,9 @@ namespace lannevan.platform2d
 			while (gidx-- > 0)
 			{
 				var g				= groups[gidx];
-				var p				= g.trans.position.x + g.right.x;
+				var p				= g.trans.position.x + g.left.x;
 				
-				if (cameraBounds.min.x >= (p + buffer))
+				if (cameraBounds.max.x <= (p - buffer))
 				{
 					groups.Remove(g);
 					MonoBehaviour.Destroy(g.gameObject);

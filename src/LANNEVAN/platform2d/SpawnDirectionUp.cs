@@ -1,8 +1,8 @@
 	/*
 	 * Stacks spawn groups upward. It orders groups by top edge ascending and snaps each new
 	 * group's bottom marker to the previous group's top marker. It destroys groups whose top plus
-	 * buffer is at or below the view's bottom edge, and flags when the view's top edge reaches the
-	 * furthest group's top.
+	 * buffer is at or below the view's bottom edge, and flags when the view's top edge comes within
+	 * buffer of the furthest group's top.
 	 */
 	using UnityEngine;
 
@@ -64,9 +64,9 @@ namespace lannevan.platform2d
 		
 		public bool HasRunOutOfSegment(Bounds cameraBounds, SpawnGroup furthest, float buffer)
 		{
-			// For example, with the furthest top at 30, this becomes true once the camera's top
-			// edge is at 30 or higher.
-			return cameraBounds.max.y >= furthest.trans.position.y + furthest.top.y;
+			// For example, with the furthest top at 30 and buffer 3, this becomes true once the
+			// camera's top edge reaches 27.
+			return cameraBounds.max.y >= furthest.trans.position.y + furthest.top.y - buffer;
 		}
 	}
 }

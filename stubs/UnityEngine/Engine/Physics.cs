@@ -1,6 +1,7 @@
 // Stand-in for Unity's 2D/3D physics components (Rigidbody2D, Collider2D family, AreaEffector2D, Collision2D,
 // Physics2D, Rigidbody, Collider, Collision): plain state, no simulation; Physics2D.Raycast answers over the
 // enabled colliders that exist. Contacts are delivered by the host part with SendMessage and a Collision2D.
+// Mouse presses reach colliders under the mouse as OnMouseDown/OnMouseUp/OnMouseUpAsButton.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -220,6 +221,56 @@ namespace UnityEngine
     public class BoxCollider : Collider
     {
         public Vector3 center, size = Vector3.one;
+    }
+
+    // The engine's mouse events (sent by the host each frame before Update): OnMouseDown, OnMouseUp and OnMouseUpAsButton
+    // to the nearest box or 2D collider under the mouse, seen through the main camera.
+    internal static class MouseEvents
+    {
+        static GameObject pressed;
+        static MouseEvents() { Host.Resetting += () => pressed = null; }
+
+        internal static void Send()
+        {
+            bool down = Input.GetMouseButtonDown(0), up = Input.GetMouseButtonUp(0);
+            if (!down && !up) return;
+            var hit = Hit();
+            if (down && hit != null) { pressed = hit; hit.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver); }
+            if (!up || pressed == null) return;
+            var p = pressed;
+            pressed = null;
+            p.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
+            if (hit == p) p.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
+        }
+
+        static GameObject Hit()
+        {
+            var cam = Camera.main;
+            if (cam == null) return null;
+            var m = Input.mousePosition;
+            Vector3 a = cam.ScreenToWorldPoint(new Vector3(m.x, m.y, cam.nearClipPlane)), d = cam.ScreenToWorldPoint(new Vector3(m.x, m.y, cam.farClipPlane)) - a;
+            GameObject best = null;
+            float bestT = float.MaxValue;
+            foreach (var b in Object.FindObjectsOfType<BoxCollider>().Where(b => b.enabled))
+            {
+                Vector3 c = b.transform.TransformPoint(b.center), h = Vector3.Scale(b.size, b.transform.lossyScale) / 2f;
+                float t0 = 0, t1 = 1;
+                for (int i = 0; i < 3; i++)
+                {
+                    float lo = c[i] - Math.Abs(h[i]) - a[i], hi = c[i] + Math.Abs(h[i]) - a[i];
+                    if (Math.Abs(d[i]) < 1e-9f) { if (lo > 0 || hi < 0) t0 = 2; continue; }
+                    t0 = Math.Max(t0, Math.Min(lo / d[i], hi / d[i]));
+                    t1 = Math.Min(t1, Math.Max(lo / d[i], hi / d[i]));
+                }
+                if (t0 <= t1 && t0 < bestT) { bestT = t0; best = b.gameObject; }
+            }
+            foreach (var c in Object.FindObjectsOfType<Collider2D>().Where(c => c.isActiveAndEnabled && Math.Abs(d.z) > 1e-9f))
+            {
+                float t = (c.transform.position.z - a.z) / d.z;
+                if (t >= 0 && t <= 1 && t < bestT && c.OverlapPoint(a + d * t)) { bestT = t; best = c.gameObject; }
+            }
+            return best;
+        }
     }
 
     public struct ContactPoint

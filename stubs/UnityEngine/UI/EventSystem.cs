@@ -1,4 +1,5 @@
-// Stand-in for Unity's UnityEngine.EventSystems: UIBehaviour, EventSystem (current, selection), event data types.
+// Stand-in for Unity's UnityEngine.EventSystems: UIBehaviour, EventSystem (current, selection, raycasts), event data types;
+// and UnityEngine.UI.GraphicRaycaster.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -53,8 +54,11 @@ namespace UnityEngine.EventSystems
         }
 
         public bool IsPointerOverGameObject() { return false; }
-        // No raycasters: nothing is ever hit.
-        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
+        {
+            raycastResults.Clear();
+            foreach (var r in FindObjectsOfType<UI.GraphicRaycaster>()) if (r.isActiveAndEnabled) r.Raycast(eventData, raycastResults);
+        }
     }
 
     public class BaseEventData
@@ -99,5 +103,29 @@ namespace UnityEngine.EventSystems
         public float distance;
         public Vector2 screenPosition;
         public bool isValid { get { return gameObject != null; } }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    // Stand-in for Unity's GraphicRaycaster: hits its canvas's raycast-target graphics whose rect holds the pointer
+    // (screen pixels on an overlay canvas, else seen through the canvas camera).
+    public class GraphicRaycaster : EventSystems.UIBehaviour
+    {
+        public void Raycast(EventSystems.PointerEventData eventData, List<EventSystems.RaycastResult> resultAppendList)
+        {
+            var canvas = GetComponent<Canvas>();
+            var cam = canvas == null || canvas.renderMode == RenderMode.ScreenSpaceOverlay ? null : canvas.worldCamera != null ? canvas.worldCamera : Camera.main;
+            foreach (var g in GetComponentsInChildren<Graphic>())
+            {
+                if (!g.raycastTarget || !g.IsActive()) continue;
+                var r = g.rectTransform.rect;
+                Vector3 a = g.transform.TransformPoint(r.min), b = g.transform.TransformPoint(r.max);
+                if (cam != null) { a = cam.WorldToScreenPoint(a); b = cam.WorldToScreenPoint(b); }
+                var p = eventData.position;
+                if (p.x >= Mathf.Min(a.x, b.x) && p.x <= Mathf.Max(a.x, b.x) && p.y >= Mathf.Min(a.y, b.y) && p.y <= Mathf.Max(a.y, b.y))
+                    resultAppendList.Add(new EventSystems.RaycastResult { gameObject = g.gameObject, screenPosition = p });
+            }
+        }
     }
 }

@@ -318,6 +318,7 @@ namespace com.bravavel.util {
 			if (_sounds.Count == 1) return _sounds[0];
 			else if (_sounds.Count == 0) {
 				Debug.LogWarning("No sounds in group !!!");
+				return null;
 			}
 
 			int id = -1;
