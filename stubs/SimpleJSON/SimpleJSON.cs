@@ -23,11 +23,7 @@ namespace SimpleJSON
             }
         }
 
-        public JSONNode this[int index] { get { return index >= 0 && index < items.Count ? items[index] : null; } }
-
         public string Value { get { return value ?? ""; } }
-
-        public int Count { get { return kind == Kind.Object ? members.Count : items.Count; } }
 
         public static implicit operator string(JSONNode node) { return node == null ? null : node.Value; }
 

@@ -18,25 +18,18 @@ namespace UnityEngine
     public static class Application
     {
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
         public static RuntimePlatform platform { get; set; }
-        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
         public static NetworkReachability internetReachability { get; set; }
         public static SystemLanguage systemLanguage { get; set; }
         public static string dataPath { get; set; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
         public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "unity-standin-persistent");
-        public static string temporaryCachePath { get { return Path.GetTempPath(); } }
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-        public static string version { get; set; } = "1.0";
-        public static string bundleIdentifier { get; set; } = "";
-        public static string identifier { get { return bundleIdentifier; } }
         public static int targetFrameRate { get; set; }
         public static bool runInBackground { get; set; }
         public static bool quitRequested { get; private set; }
         public static readonly List<string> openedURLs = new List<string>();
 
         public static void Quit() { quitRequested = true; PlayerPrefs.Save(); }
-        public static void OpenURL(string url) { openedURLs.Add(url); }
 
         internal static void Reset()
         {

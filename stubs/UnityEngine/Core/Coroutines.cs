@@ -18,31 +18,12 @@ namespace UnityEngine
         public bool MoveNext() { return keepWaiting; }
         public virtual void Reset() { }
     }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float until;
-        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
-    }
 
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
         internal void Finish() { isDone = true; progress = 1f; completed?.Invoke(this); }
     }
@@ -141,7 +122,6 @@ namespace UnityEngine
 
         public static void Add(MonoBehaviour owner, string name, float time, float rate) { entries.Add(new Entry { owner = owner, name = name, at = Time.time + time, rate = rate }); }
         public static void Cancel(MonoBehaviour owner, string name) { entries.RemoveAll(e => e.owner == (object)owner && (name == null || e.name == name)); }
-        public static bool Has(MonoBehaviour owner, string name) { return entries.Any(e => e.owner == (object)owner && (name == null || e.name == name)); }
         public static void Clear() { entries.Clear(); }
 
         public static void Run()

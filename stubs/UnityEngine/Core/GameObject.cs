@@ -32,11 +32,8 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool CompareTag(string tag) { return this.tag == tag; }
-        public Scene scene { get { return SceneManager.ByHandle(isAsset ? -1 : sceneHandle); } }
         public bool activeSelf { get { return _activeSelf; } }
         public bool activeInHierarchy { get { return !destroyed && !isAsset && _activeSelf && (_transform.parent == null || _transform.parent.gameObject.activeInHierarchy); } }
-        public bool isStatic { get; set; }
 
         public void SetActive(bool value)
         {
@@ -74,23 +71,16 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type type) { foreach (var c in components) if (type.IsInstanceOfType(c)) return c; return null; }
-        public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type); }
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-        public Component[] GetComponents(Type type) { return components.Where(type.IsInstanceOfType).ToArray(); }
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(components.OfType<T>()); }
 
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
         // As Unity documents it, the object itself is searched even when inactive.
         public Component GetComponentInChildren(Type type, bool includeInactive) { return GetComponent(type) ?? Tree(includeInactive).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return Tree(includeInactive).SelectMany(g => g.components.OfType<T>()).ToArray(); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return Tree(includeInactive).SelectMany(g => g.GetComponents(type)).ToArray(); }
         public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
         public Component GetComponentInParent(Type type) { return Parents(false).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null); }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return Parents(includeInactive).SelectMany(g => g.components.OfType<T>()).ToArray(); }
-        public Component[] GetComponentsInParent(Type type, bool includeInactive = false) { return Parents(includeInactive).SelectMany(g => g.GetComponents(type)).ToArray(); }
 
         internal IEnumerable<GameObject> Tree(bool includeInactive)
         {
@@ -115,16 +105,6 @@ namespace UnityEngine
             foreach (var c in components.ToArray()) received |= Messages.Send(c, methodName, value);
             if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            bool received = false;
-            foreach (var g in Tree(false).ToArray())
-                foreach (var c in g.components.ToArray()) received |= Messages.Send(c, methodName, parameter);
-            if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
 
         public static GameObject Find(string name)
         {
@@ -143,8 +123,6 @@ namespace UnityEngine
             }
             return World.Objects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag) { return World.Objects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
         public static GameObject[] FindGameObjectsWithTag(string tag) { return World.Objects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
     }
 }

@@ -40,7 +40,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { Store[key] = value; }
         public static void SetString(string key, string value) { Store[key] = value ?? ""; }
         public static bool HasKey(string key) { return Store.ContainsKey(key); }
-        public static void DeleteKey(string key) { Store.Remove(key); }
         public static void DeleteAll() { Store.Clear(); }
 
         public static void Save()

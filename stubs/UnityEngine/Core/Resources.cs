@@ -11,15 +11,9 @@ namespace UnityEngine
     {
         byte[] _bytes = new byte[0];
         public TextAsset() { }
-        public TextAsset(string text) { this.text = text; }
         public string text { get { return Encoding.UTF8.GetString(_bytes); } set { _bytes = Encoding.UTF8.GetBytes(value ?? ""); } }
         public byte[] bytes { get { return _bytes; } set { _bytes = value ?? new byte[0]; } }
         public override string ToString() { return text; }
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        public Object asset { get; internal set; }
     }
 
     public static class Resources
@@ -60,23 +54,13 @@ namespace UnityEngine
             return files.OrderBy(f => f, StringComparer.Ordinal).Select(FromFile).Where(a => a != null);
         }
 
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (registered.TryGetValue(path, out var asset) && Fit(asset, systemTypeInstance) != null) return Fit(asset, systemTypeInstance);
             return FilesAt(path, false).Select(a => Fit(a, systemTypeInstance)).FirstOrDefault(a => a != null);
         }
-        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            var r = new ResourceRequest { asset = Load(path, type) };
-            r.Finish();
-            return r;
-        }
 
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
         public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
@@ -84,8 +68,5 @@ namespace UnityEngine
             var reg = registered.Where(kv => kv.Key == prefix || prefix == "" || kv.Key.StartsWith(prefix + "/")).OrderBy(kv => kv.Key, StringComparer.Ordinal).Select(kv => kv.Value);
             return reg.Concat(FilesAt(prefix, true)).Select(a => Fit(a, systemTypeInstance)).Where(a => a != null).ToArray();
         }
-
-        public static void UnloadAsset(Object assetToUnload) { }
-        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Finish(); return op; }
     }
 }

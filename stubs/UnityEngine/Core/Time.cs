@@ -13,8 +13,6 @@ namespace UnityEngine
         public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
         public static float fixedTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static int frameCount { get; private set; }
         public static float timeScale { get { return _timeScale; } set { _timeScale = value < 0f ? 0f : value; } }

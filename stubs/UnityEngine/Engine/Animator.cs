@@ -8,34 +8,12 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public class RuntimeAnimatorController : Object
-    {
-        public AnimationClip[] animationClips = new AnimationClip[0];
-    }
-
-    public class AnimationClip : Object
-    {
-        public float length = 1f, frameRate = 60f;
-        public bool isLooping;
-    }
-
-    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
-
     public struct AnimatorStateInfo
     {
         internal int m_FullPath, m_Name, m_Tag;
         internal float m_Time, m_Length, m_Speed;
         internal bool m_Loop;
-        public int fullPathHash => m_FullPath;
-        public int nameHash => m_FullPath;
-        public int shortNameHash => m_Name;
-        public int tagHash => m_Tag;
         public float normalizedTime => m_Time;
-        public float length => m_Length;
-        public bool loop => m_Loop;
-        public float speed => m_Speed;
-        public float speedMultiplier => 1f;
-        public bool IsName(string name) { int h = Animator.StringToHash(name); return h == m_FullPath || h == m_Name; }
         public bool IsTag(string tag) => Animator.StringToHash(tag) == m_Tag;
     }
 
@@ -44,10 +22,7 @@ namespace UnityEngine
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateIK(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash) { }
-        public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
     }
 
     public class Animator : Behaviour
@@ -58,9 +33,7 @@ namespace UnityEngine
 
         static Animator() { Host.Updated += () => { foreach (var a in FindObjectsOfType<Animator>()) if (a.isActiveAndEnabled) a.Update(Time.deltaTime); }; }
 
-        public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1f;
-        public bool applyRootMotion, fireEvents = true, logWarnings = true;
         // Definitions (shared with clones, like the controller asset); the instance state below is the clone's own.
         List<string> layers = new List<string> { "Base Layer" };
         List<Attached> attached = new List<Attached>();
@@ -95,11 +68,8 @@ namespace UnityEngine
         public float GetFloat(int id) => Get<float>(id);
         public void SetFloat(string name, float value) => SetFloat(StringToHash(name), value);
         public void SetFloat(int id, float value) => parameters[id] = value;
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) => SetFloat(name, value);
-        public bool HasParameter(string name) => parameters.ContainsKey(StringToHash(name));
 
         // Layers
-        public int layerCount => layers.Count;
         public string GetLayerName(int layer) => layer >= 0 && layer < layers.Count ? layers[layer] : null;
         public int GetLayerIndex(string name) => layers.IndexOf(name);
         public float GetLayerWeight(int layer) => layer == 0 ? 1f : weights.TryGetValue(layer, out var w) ? w : 0f;
@@ -110,9 +80,6 @@ namespace UnityEngine
         }
 
         // States
-        public bool isInitialized => true;
-        public bool IsInTransition(int layer) => false;
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layer) => default(AnimatorStateInfo);
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {
             if (!current.TryGetValue(layer, out var c)) return default(AnimatorStateInfo);
@@ -131,16 +98,7 @@ namespace UnityEngine
             if (float.IsNegativeInfinity(normalizedTime) && GetCurrentStateName(layer) == shortName) return;
             Enter(Define(shortName, null, layer), layer, float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime);
         }
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            var d = states.Values.FirstOrDefault(s => StringToHash(s.name) == stateNameHash);
-            if (d == null) { Debug.LogWarning("Animator.Play: state " + stateNameHash + " not found"); return; }
-            Play(d.name, layer < 0 ? d.layer : layer, normalizedTime);
-        }
-        public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play(stateName, layer, normalizedTime);
-        public void CrossFadeInFixedTime(string stateName, float transitionDuration, int layer = -1) => Play(stateName, layer);
         public void Stop() { }
-        public void Rebind() { parameters.Clear(); current.Clear(); weights.Clear(); }
 
         void Update() { } // takes the per-frame "Update" message, which would otherwise reach Update(float); Host.Updated drives the animator
         public void Update(float deltaTime)
@@ -153,9 +111,6 @@ namespace UnityEngine
                 foreach (var b in Matching(c.def.name, layer)) b.OnStateUpdate(this, info, layer);
             }
         }
-
-        public T GetBehaviour<T>() where T : StateMachineBehaviour => attached.Select(a => a.behaviour).OfType<T>().FirstOrDefault();
-        public T[] GetBehaviours<T>() where T : StateMachineBehaviour => attached.Select(a => a.behaviour).OfType<T>().ToArray();
 
         IEnumerable<StateMachineBehaviour> Matching(string state, int layer) => attached.Where(a => a.layer == layer && (a.state == null || a.state == state)).Select(a => a.behaviour).ToArray();
         StateDef Define(string name, string tag, int layer)
@@ -184,6 +139,5 @@ namespace UnityEngine
         public T AddBehaviour<T>(string state = null, int layer = 0) where T : StateMachineBehaviour, new() { var b = new T(); AddBehaviour(b, state, layer); return b; }
         public void AddBehaviour(StateMachineBehaviour behaviour, string state = null, int layer = 0) => attached.Add(new Attached { behaviour = behaviour, state = state, layer = layer });
         public void EnterState(string name, string tag = null, int layer = 0) => Enter(Define(name, tag, layer), layer, 0f);
-        public void SetNormalizedTime(float normalizedTime, int layer = 0) { if (current.TryGetValue(layer, out var c)) c.time = normalizedTime; }
     }
 }

@@ -66,11 +66,9 @@ namespace UnityEngine
         public static void SetMouse(Vector3 position, bool buttonDown) { _mouse = position; Set("mouse0", buttonDown); }
         public static void SetMousePosition(Vector3 position) { _mouse = position; }
         public static void SetMouseButton(int button, bool isDown) { Set("mouse" + button, isDown); }
-        public static void SetKey(KeyCode key, bool isDown) { Set("key:" + key, isDown); }
         public static void PressKey(KeyCode key) { Set("key:" + key, true); held.Add("once:key:" + key); }
         public static void SetButton(string buttonName, bool isDown) { Set("button:" + buttonName, isDown); }
         public static void PressButton(string buttonName) { Set("button:" + buttonName, true); held.Add("once:button:" + buttonName); }
-        public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
         public static void SetTouches(params Touch[] touches) { _touches = touches ?? new Touch[0]; }
 
         // As in Unity, a touch stands for mouse button 0 while simulateMouseWithTouches is on.
@@ -84,11 +82,7 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) => up.Contains("key:" + key);
         public static bool GetButton(string buttonName) => held.Contains("button:" + buttonName);
         public static bool GetButtonDown(string buttonName) => down.Contains("button:" + buttonName);
-        public static bool GetButtonUp(string buttonName) => up.Contains("button:" + buttonName);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
-        public static bool anyKey => held.Any(k => !k.StartsWith("once:"));
-        public static bool anyKeyDown => down.Count > 0;
         public static int touchCount => _touches.Length;
         public static Touch[] touches => (Touch[])_touches.Clone();
         public static Touch GetTouch(int index) => _touches[index];
@@ -97,10 +91,8 @@ namespace UnityEngine
     public class TouchScreenKeyboard
     {
         public static bool hideInput;
-        public static bool isSupported => false;
         public string text { get; set; }
         public bool active { get; set; }
-        public bool done { get; set; }
         public static TouchScreenKeyboard Open(string text) => new TouchScreenKeyboard { text = text, active = true };
     }
 }

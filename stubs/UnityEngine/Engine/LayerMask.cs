@@ -4,7 +4,6 @@ namespace UnityEngine
     public struct LayerMask
     {
         int m_Mask;
-        public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask m) => m.m_Mask;
         public static implicit operator LayerMask(int i) => new LayerMask { m_Mask = i };
 
@@ -13,8 +12,6 @@ namespace UnityEngine
         static readonly string[] names = new string[32];
         static LayerMask() { ResetNames(); Host.Resetting += ResetNames; }
         static void ResetNames() { for (int i = 0; i < 32; i++) names[i] = i < defaults.Length ? defaults[i] : null; }
-        public static void SetLayerName(int layer, string name) { names[layer] = name; }
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
         public static int NameToLayer(string name) => string.IsNullOrEmpty(name) ? -1 : System.Array.IndexOf(names, name);
         public static int GetMask(params string[] layerNames)
         {
@@ -30,10 +27,7 @@ namespace UnityEngine
         public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
         public static void DrawLine(Vector3 from, Vector3 to) { }
         public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawCube(Vector3 center, Vector3 size) { }
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
         public static void DrawFrustum(Vector3 center, float fov, float maxRange, float minRange, float aspect) { }
-        public static void DrawIcon(Vector3 center, string name) { }
     }
 }

@@ -9,28 +9,21 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum ForceMode2D { Force = 0, Impulse = 1 }
-    public enum ForceMode { Force = 0, Impulse = 1 }
     public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
-    [Flags] public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
 
     public class PhysicsMaterial2D : Object
     {
-        public float friction = 0.4f, bounciness;
         public PhysicsMaterial2D() { }
-        public PhysicsMaterial2D(string name) { this.name = name; }
     }
 
     // AddForce changes velocity at once as one fixed step of the force would; nothing moves the body.
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float angularVelocity, mass = 1f, drag, angularDrag = 0.05f, gravityScale = 1f, inertia = 1f;
-        public bool simulated = true, freezeRotation, useAutoMass;
+        public float angularVelocity, mass = 1f, gravityScale = 1f, inertia = 1f;
+        public bool simulated = true, freezeRotation;
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
-        public RigidbodyConstraints2D constraints;
         public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        public float rotation { get => transform.eulerAngles.z; set => transform.rotation = Quaternion.Euler(0, 0, value); }
         bool Moves => simulated && bodyType == RigidbodyType2D.Dynamic;
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
@@ -42,19 +35,14 @@ namespace UnityEngine
             if (!Moves || freezeRotation) return;
             angularVelocity += torque / inertia * Mathf.Rad2Deg * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f);
         }
-        public void MovePosition(Vector2 p) { position = p; }
     }
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger, usedByEffector, usedByComposite;
+        public bool isTrigger, usedByEffector;
         public Vector2 offset;
         public PhysicsMaterial2D sharedMaterial;
-        public float density = 1f;
-        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
-        public Bounds bounds { get { var s = Shape(); if (s.Length == 0) return new Bounds(transform.TransformPoint(offset), Vector3.zero); var b = new Bounds(s[0], Vector3.zero); foreach (var p in s) b.Encapsulate(p); return b; } }
         public virtual bool OverlapPoint(Vector2 p) => Inside(Shape(), p);
-        public bool IsTouching(Collider2D other) => bounds.Intersects(other.bounds);
         // World-space outline (a polygon); a circle overrides the hit tests.
         internal virtual Vector2[] Shape() => new Vector2[0];
         internal virtual bool Hit(Vector2 o, Vector2 d, float max, out float dist, out Vector2 normal)
@@ -85,7 +73,6 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one;
-        public float edgeRadius;
         internal override Vector2[] Shape() { var h = size / 2f; return ToWorld(new[] { new Vector2(-h.x, -h.y), new Vector2(h.x, -h.y), new Vector2(h.x, h.y), new Vector2(-h.x, h.y) }); }
     }
 
@@ -111,25 +98,18 @@ namespace UnityEngine
     {
         List<Vector2[]> paths = new List<Vector2[]> { new Vector2[0] };
         public Vector2[] points { get => paths[0]; set => paths[0] = value ?? new Vector2[0]; }
-        public int pathCount { get => paths.Count; set { while (paths.Count < value) paths.Add(new Vector2[0]); if (value > 0 && paths.Count > value) paths.RemoveRange(value, paths.Count - value); } }
-        public Vector2[] GetPath(int i) => paths[i];
-        public void SetPath(int i, Vector2[] path) { if (i >= pathCount) pathCount = i + 1; paths[i] = path; }
-        public int GetTotalPointCount() => paths.Sum(p => p.Length);
         internal override Vector2[] Shape() => ToWorld(points);
     }
 
     public class AreaEffector2D : Behaviour
     {
-        public float forceAngle, forceMagnitude, forceVariation, drag, angularDrag;
-        public bool useColliderMask, useGlobalAngle;
+        public float forceAngle, forceMagnitude, drag;
         public int colliderMask = -1;
     }
 
     public struct ContactPoint2D
     {
         public Vector2 point { get; set; }
-        public Vector2 normal { get; set; }
-        public float separation { get; set; }
         public Collider2D collider { get; set; }
         public Collider2D otherCollider { get; set; }
     }
@@ -139,14 +119,9 @@ namespace UnityEngine
     {
         public Collider2D collider { get; set; }
         public Collider2D otherCollider { get; set; }
-        public Vector2 relativeVelocity { get; set; }
         public ContactPoint2D[] contacts { get; set; }
-        public bool enabled { get; set; } = true;
         GameObject _go;
         public GameObject gameObject => collider != null ? collider.gameObject : _go;
-        public Transform transform => gameObject != null ? gameObject.transform : null;
-        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : gameObject != null ? gameObject.GetComponent<Rigidbody2D>() : null;
-        public Rigidbody2D otherRigidbody => otherCollider != null ? otherCollider.attachedRigidbody : null;
         public Collision2D() { contacts = new ContactPoint2D[0]; }
         public Collision2D(Collider2D other, Collider2D own = null, params ContactPoint2D[] contacts)
         {
@@ -165,21 +140,15 @@ namespace UnityEngine
         public float distance { get; set; }
         public float fraction { get; set; }
         public Collider2D collider { get; set; }
-        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
-        public Transform transform => collider != null ? collider.transform : null;
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class Physics2D
     {
-        public const int DefaultRaycastLayers = -5, AllLayers = -1, IgnoreRaycastLayer = 4;
+        public const int DefaultRaycastLayers = -5;
         public static Vector2 gravity = new Vector2(0, -9.81f);
         public static bool queriesHitTriggers = true, queriesStartInColliders = true;
         static readonly HashSet<(Collider2D, Collider2D)> ignored = new HashSet<(Collider2D, Collider2D)>();
         static Physics2D() { Host.Resetting += () => { ignored.Clear(); gravity = new Vector2(0, -9.81f); queriesHitTriggers = queriesStartInColliders = true; }; }
-
-        public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore = true) { if (ignore) { ignored.Add((a, b)); ignored.Add((b, a)); } else { ignored.Remove((a, b)); ignored.Remove((b, a)); } }
-        public static bool GetIgnoreCollision(Collider2D a, Collider2D b) => ignored.Contains((a, b));
 
         static IEnumerable<Collider2D> Colliders(int mask) => Object.FindObjectsOfType<Collider2D>()
             .Where(c => c.isActiveAndEnabled && (queriesHitTriggers || !c.isTrigger) && (mask & (1 << c.gameObject.layer)) != 0);
@@ -196,26 +165,15 @@ namespace UnityEngine
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = AllLayers) => Colliders(layerMask).FirstOrDefault(c => c.OverlapPoint(point));
     }
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity, angularVelocity;
-        public float mass = 1f, drag, angularDrag = 0.05f;
-        public bool isKinematic, useGravity = true, detectCollisions = true, freezeRotation;
-        public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { if (!isKinematic) velocity += force / mass * (mode == ForceMode.Force ? Time.fixedDeltaTime : 1f); }
-        public void MovePosition(Vector3 p) { position = p; }
     }
 
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger;
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
-        public Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
     public class BoxCollider : Collider
@@ -273,24 +231,13 @@ namespace UnityEngine
         }
     }
 
-    public struct ContactPoint
-    {
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-    }
-
     // The message argument of OnCollisionEnter/Stay/Exit: `collider` is the other object's collider.
     public class Collision
     {
         GameObject _go;
         public Collider collider { get; set; }
-        public Vector3 relativeVelocity { get; set; }
-        public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
         public GameObject gameObject => collider != null ? collider.gameObject : _go;
-        public Transform transform => gameObject != null ? gameObject.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
         public Collision() { }
-        public Collision(Collider other) { collider = other; _go = other != null ? other.gameObject : null; }
         public Collision(GameObject other) { _go = other; collider = other != null ? other.GetComponent<Collider>() : null; }
     }
 }

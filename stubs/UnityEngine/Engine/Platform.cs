@@ -9,7 +9,6 @@ namespace UnityEngine
     public static class Caching
     {
         public static bool CleanCache() => true;
-        public static bool ready => true;
     }
 
     public class WWW : IEnumerator, IDisposable
@@ -19,7 +18,6 @@ namespace UnityEngine
         public byte[] bytes { get; } = new byte[0];
         public string error { get; }
         public bool isDone => true;
-        public float progress => 1f;
         public WWW(string url)
         {
             this.url = url;
@@ -34,8 +32,6 @@ namespace UnityEngine
             }
             catch (Exception e) { error = e.Message; }
         }
-        public static string EscapeURL(string s) => Uri.EscapeDataString(s);
-        public static string UnEscapeURL(string s) => Uri.UnescapeDataString(s);
         public bool MoveNext() => !isDone;
         public void Reset() { }
         public object Current => null;
@@ -48,13 +44,8 @@ namespace UnityEngine
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
         protected static T None<T>(string what) { Debug.Log("AndroidJava: " + what + " is not available off Android"); return default(T); }
         public void Call(string methodName, params object[] args) => None<object>(className + "." + methodName);
-        public T Call<T>(string methodName, params object[] args) => None<T>(className + "." + methodName);
-        public void CallStatic(string methodName, params object[] args) => None<object>(className + "." + methodName);
         public T CallStatic<T>(string methodName, params object[] args) => None<T>(className + "." + methodName);
-        public T Get<T>(string fieldName) => None<T>(className + "." + fieldName);
-        public void Set<T>(string fieldName, T value) => None<object>(className + "." + fieldName);
         public T GetStatic<T>(string fieldName) => None<T>(className + "." + fieldName);
-        public void SetStatic<T>(string fieldName, T value) => None<object>(className + "." + fieldName);
         public void Dispose() { }
     }
 

@@ -8,11 +8,7 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
         public bool isVisible { get; private set; }
-        public string sortingLayerName = "Default";
-        public int sortingLayerID, sortingOrder;
-        public bool receiveShadows;
         Material _shared;
         int _instancedFor; // the instance id that owns _shared as its own copy (a clone makes its own)
         public Material sharedMaterial { get => _shared ?? (_shared = new Material(Shader.Find("Default")) { name = "Default-Material" }); set { _shared = value; _instancedFor = 0; } }
@@ -21,8 +17,6 @@ namespace UnityEngine
             get { if (_instancedFor != GetInstanceID()) { _shared = new Material(sharedMaterial) { name = sharedMaterial.name + " (Instance)" }; _instancedFor = GetInstanceID(); } return _shared; }
             set { _shared = value; _instancedFor = GetInstanceID(); }
         }
-        public Material[] sharedMaterials { get => new[] { sharedMaterial }; set => sharedMaterial = value != null && value.Length > 0 ? value[0] : null; }
-        public Material[] materials { get => new[] { material }; set => material = value != null && value.Length > 0 ? value[0] : null; }
         public Bounds bounds => GetBounds();
         internal virtual Bounds GetBounds() => new Bounds(transform.position, Vector3.zero);
 
@@ -55,10 +49,7 @@ namespace UnityEngine
 
     public class Shader : Object
     {
-        static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
-        public int renderQueue = 2000;
         public static Shader Find(string name) => new Shader { name = name };
-        public static int PropertyToID(string name) { lock (ids) { if (!ids.TryGetValue(name, out int id)) ids[name] = id = ids.Count + 1; return id; } }
     }
 
     public class Material : Object
@@ -68,60 +59,21 @@ namespace UnityEngine
         int _queue = -1;
         public Material(Shader shader) { this.shader = shader; }
         public Material(Material source) { shader = source.shader; name = source.name; _queue = source._queue; props = new Dictionary<string, object>(source.props); }
-        public int renderQueue { get => _queue >= 0 ? _queue : shader != null ? shader.renderQueue : 2000; set => _queue = value; }
         T Get<T>(string n, T d) => props.TryGetValue(n, out var v) && v is T t ? t : d;
-        public bool HasProperty(string n) => props.ContainsKey(n);
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
-        public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
         public Color GetColor(string n) => Get(n, Color.white);
         public void SetColor(string n, Color c) => props[n] = c;
-        public float GetFloat(string n) => Get(n, 0f);
-        public void SetFloat(string n, float v) => props[n] = v;
-        public int GetInt(string n) => (int)GetFloat(n);
-        public void SetInt(string n, int v) => props[n] = (float)v;
-        public Vector4 GetVector(string n) => Get(n, Vector4.zero);
-        public void SetVector(string n, Vector4 v) => props[n] = v;
-        public Texture GetTexture(string n) => Get<Texture>(n, null);
-        public void SetTexture(string n, Texture t) => props[n] = t;
         public Vector2 GetTextureOffset(string n) => Get(n + "_ST.offset", Vector2.zero);
         public void SetTextureOffset(string n, Vector2 v) => props[n + "_ST.offset"] = v;
-        public Vector2 GetTextureScale(string n) => Get(n + "_ST.scale", Vector2.one);
-        public void SetTextureScale(string n, Vector2 v) => props[n + "_ST.scale"] = v;
-    }
-
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-
-    public class Texture : Object
-    {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
-        public FilterMode filterMode = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode;
-    }
-
-    public class Texture2D : Texture
-    {
-        public TextureFormat format = TextureFormat.RGBA32;
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { this.format = format; }
     }
 
     // rect and pivot are in pixels, as in Unity; bounds are in local units (pixels / pixelsPerUnit).
     public class Sprite : Object
     {
-        public Texture2D texture;
         public Rect rect;
         public Vector2 pivot;
         public float pixelsPerUnit = 100f;
-        public Vector4 border;
         public Sprite() { }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
-            => new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
-        public Rect textureRect => rect;
         public Bounds bounds => new Bounds(new Vector3((rect.width / 2f - pivot.x) / pixelsPerUnit, (rect.height / 2f - pivot.y) / pixelsPerUnit, 0), new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0.2f));
     }
 
@@ -143,9 +95,6 @@ namespace UnityEngine
         public Vector2[] uv = new Vector2[0];
         public Color[] colors = new Color[0];
         public Bounds bounds;
-        public int vertexCount => vertices.Length;
         internal Mesh Copy() => new Mesh { name = name + " Instance", vertices = (Vector3[])vertices.Clone(), triangles = (int[])triangles.Clone(), uv = (Vector2[])uv.Clone(), colors = (Color[])colors.Clone(), bounds = bounds };
-        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors = new Color[0]; bounds = default(Bounds); }
-        public void RecalculateBounds() { if (vertices.Length == 0) { bounds = default(Bounds); return; } var b = new Bounds(vertices[0], Vector3.zero); foreach (var v in vertices) b.Encapsulate(v); bounds = b; }
     }
 }

@@ -10,14 +10,12 @@ namespace UnityEngine
         public Camera worldCamera;
         public float scaleFactor = 1f;
         public string sortingLayerName = "Default";
-        public int sortingOrder;
     }
 
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
         public bool ignoreParentGroups;
     }
 }

@@ -26,7 +26,6 @@ namespace UnityEngine.EventSystems
         }
 
         public GameObject firstSelectedGameObject;
-        public bool sendNavigationEvents = true;
         GameObject m_CurrentSelected;
         bool m_SelectionGuard;
 
@@ -53,7 +52,6 @@ namespace UnityEngine.EventSystems
             m_SelectionGuard = false;
         }
 
-        public bool IsPointerOverGameObject() { return false; }
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
@@ -65,44 +63,20 @@ namespace UnityEngine.EventSystems
     {
         readonly EventSystem m_EventSystem;
         public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-        public bool used { get; private set; }
-        public void Use() { used = true; }
-        public void Reset() { used = false; }
-        public GameObject selectedObject
-        {
-            get { return m_EventSystem.currentSelectedGameObject; }
-            set { m_EventSystem.SetSelectedGameObject(value, this); }
-        }
     }
 
     public class PointerEventData : BaseEventData
     {
         public enum InputButton { Left, Right, Middle }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public GameObject pointerEnter, pointerPress, pointerDrag;
-        public int pointerId = -1;
-        public Vector2 position, delta, pressPosition, scrollDelta;
-        public float clickTime;
-        public int clickCount;
-        public bool eligibleForClick, dragging, useDragThreshold = true;
+        public Vector2 position;
         public InputButton button;
-    }
-
-    public enum MoveDirection { Left, Up, Right, Down, None }
-
-    public class AxisEventData : BaseEventData
-    {
-        public AxisEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public Vector2 moveVector;
-        public MoveDirection moveDir = MoveDirection.None;
     }
 
     public struct RaycastResult
     {
         public GameObject gameObject;
-        public float distance;
         public Vector2 screenPosition;
-        public bool isValid { get { return gameObject != null; } }
     }
 }
 

@@ -20,11 +20,7 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        float m_FillAmount = 1f;
-        Sprite m_OverrideSprite;
         public Sprite sprite;
-        public Sprite overrideSprite { get { return m_OverrideSprite != null ? m_OverrideSprite : sprite; } set { m_OverrideSprite = value; } }
-        public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
     }
 
     [RequireComponent(typeof(RectTransform))]

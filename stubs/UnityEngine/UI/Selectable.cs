@@ -37,7 +37,6 @@ namespace UnityEngine.UI
     {
         static readonly List<Selectable> s_List = new List<Selectable>();
         static Selectable() { Host.Resetting += () => s_List.Clear(); }
-        public static List<Selectable> allSelectables { get { return s_List; } }
 
         public Navigation navigation { get; set; } = Navigation.defaultNavigation;
         public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
@@ -66,49 +65,6 @@ namespace UnityEngine.UI
             EventSystem.current.SetSelectedGameObject(gameObject);
         }
 
-        public Selectable FindSelectable(Vector3 dir)
-        {
-            dir = dir.normalized;
-            var pos = transform.position;
-            float maxScore = float.NegativeInfinity;
-            Selectable best = null;
-            foreach (var sel in s_List)
-            {
-                if (sel == this || sel == null || !sel.IsInteractable() || sel.navigation.mode == Navigation.Mode.None) continue;
-                var v = sel.transform.position - pos;
-                float dot = Vector3.Dot(dir, v);
-                if (dot <= 0) continue;
-                float score = dot / v.sqrMagnitude;
-                if (score > maxScore) { maxScore = score; best = sel; }
-            }
-            return best;
-        }
-
-        Selectable Find(Selectable explicitTarget, Navigation.Mode axis, Vector3 dir)
-        {
-            var mode = navigation.mode;
-            if (mode == Navigation.Mode.Explicit) return explicitTarget;
-            return (mode & axis) != 0 ? FindSelectable(transform.rotation * dir) : null;
-        }
-
-        public virtual Selectable FindSelectableOnLeft() { return Find(navigation.selectOnLeft, Navigation.Mode.Horizontal, Vector3.left); }
-        public virtual Selectable FindSelectableOnRight() { return Find(navigation.selectOnRight, Navigation.Mode.Horizontal, Vector3.right); }
-        public virtual Selectable FindSelectableOnUp() { return Find(navigation.selectOnUp, Navigation.Mode.Vertical, Vector3.up); }
-        public virtual Selectable FindSelectableOnDown() { return Find(navigation.selectOnDown, Navigation.Mode.Vertical, Vector3.down); }
-
-        public virtual void OnMove(AxisEventData eventData)
-        {
-            Selectable sel = null;
-            switch (eventData.moveDir)
-            {
-                case MoveDirection.Left: sel = FindSelectableOnLeft(); break;
-                case MoveDirection.Right: sel = FindSelectableOnRight(); break;
-                case MoveDirection.Up: sel = FindSelectableOnUp(); break;
-                case MoveDirection.Down: sel = FindSelectableOnDown(); break;
-            }
-            if (sel != null && sel.IsActive()) eventData.selectedObject = sel.gameObject;
-        }
-
         public virtual void OnPointerDown(PointerEventData eventData)
         {
             if (eventData.button != PointerEventData.InputButton.Left) return;
@@ -117,8 +73,6 @@ namespace UnityEngine.UI
         }
 
         public virtual void OnPointerUp(PointerEventData eventData) { }
-        public virtual void OnPointerEnter(PointerEventData eventData) { }
-        public virtual void OnPointerExit(PointerEventData eventData) { }
         public virtual void OnSelect(BaseEventData eventData) { }
         public virtual void OnDeselect(BaseEventData eventData) { }
     }
@@ -154,9 +108,7 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        [System.Serializable] public class SubmitEvent : UnityEvent<string> { }
         [System.Serializable] public class OnChangeEvent : UnityEvent<string> { }
-        public SubmitEvent onEndEdit { get; } = new SubmitEvent();
         public OnChangeEvent onValueChanged { get; } = new OnChangeEvent();
         public int characterLimit;
         string m_Text = "";
@@ -180,13 +132,5 @@ namespace UnityEngine.UI
     {
         [System.Serializable] public class ScrollEvent : UnityEvent<float> { }
         public ScrollEvent onValueChanged { get; } = new ScrollEvent();
-        public float size = 0.2f;
-        float m_Value;
-
-        public float value
-        {
-            get { return m_Value; }
-            set { var v = Mathf.Clamp01(value); if (v == m_Value) return; m_Value = v; onValueChanged.Invoke(v); }
-        }
     }
 }
