@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Application: platform facts the host can set, Quit and OpenURL recorded.
+// Stand-in for Unity's UnityEngine.Application: platform facts the host can set and Quit recorded.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,7 +27,6 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; }
         public static bool runInBackground { get; set; }
         public static bool quitRequested { get; private set; }
-        public static readonly List<string> openedURLs = new List<string>();
 
         public static void Quit() { quitRequested = true; PlayerPrefs.Save(); }
 
@@ -39,7 +38,6 @@ namespace UnityEngine
             targetFrameRate = -1;
             runInBackground = false;
             quitRequested = false;
-            openedURLs.Clear();
         }
 
         static Application() { Reset(); }

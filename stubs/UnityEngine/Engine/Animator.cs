@@ -1,4 +1,4 @@
-// Stand-in for Unity's Mecanim API (Animator, AnimatorStateInfo, StateMachineBehaviour, RuntimeAnimatorController):
+// Stand-in for Unity's Mecanim API (Animator, AnimatorStateInfo, StateMachineBehaviour):
 // a parameter store plus the current state per layer. There are no controller assets: the host part defines
 // states, layers and state machine behaviours, and EnterState/Play run the behaviours' callbacks.
 using System;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's audio (AudioSource, AudioClip, AudioListener, UnityEngine.Audio.AudioMixer/Group/Snapshot):
+// Stand-in for Unity's audio (AudioSource, AudioClip, AudioListener, UnityEngine.Audio.AudioMixer):
 // kept state, no sound. A played non-looping clip counts as playing until its length has passed in unscaled time.
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Color and Color32: RGBA colour values.
+// Stand-in for Unity's UnityEngine.Color: RGBA colour values.
 using System;
 
 namespace UnityEngine

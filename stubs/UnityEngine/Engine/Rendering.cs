@@ -1,5 +1,5 @@
 // Stand-in for Unity's rendering types (Renderer, SpriteRenderer, MeshRenderer, MeshFilter, Mesh, Material,
-// Shader, Texture, Texture2D, Sprite): kept state only, nothing is drawn. Renderer.SetVisible is the host
+// Shader, Sprite): kept state only, nothing is drawn. Renderer.SetVisible is the host
 // part's render result: it sets isVisible and sends OnBecameVisible/OnBecameInvisible.
 using System;
 using System.Collections.Generic;
