@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.Application: platform facts the host can set and Quit recorded.
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
