@@ -18,15 +18,14 @@ namespace AssetBundles
     public static class AssetBundleManager
     {
         static readonly HashSet<string> loaded = new HashSet<string>();
-        public static string BaseDownloadingURL;
         public static string[] ActiveVariants = new string[0];
 
         static AssetBundleManager()
         {
-            Host.Resetting += () => { loaded.Clear(); BaseDownloadingURL = null; ActiveVariants = new string[0]; };
+            Host.Resetting += () => { loaded.Clear(); ActiveVariants = new string[0]; };
         }
 
-        public static void SetSourceAssetBundleURL(string absolutePath) { BaseDownloadingURL = absolutePath; }
+        public static void SetSourceAssetBundleURL(string absolutePath) { }
 
         public static AssetBundleLoadOperation Initialize() { return new AssetBundleLoadOperation(null); }
 

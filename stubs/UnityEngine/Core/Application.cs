@@ -6,25 +6,16 @@ namespace UnityEngine
 {
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17, tvOS = 31 }
     public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-    public enum SystemLanguage
-    {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
-        Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
-        Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
-        Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18
-    }
 
     public static class Application
     {
         public static bool isPlaying { get { return true; } }
         public static RuntimePlatform platform { get; set; }
         public static NetworkReachability internetReachability { get; set; }
-        public static SystemLanguage systemLanguage { get; set; }
         public static string dataPath { get; set; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
         public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "unity-standin-persistent");
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
         public static int targetFrameRate { get; set; }
-        public static bool runInBackground { get; set; }
         public static bool quitRequested { get; private set; }
 
         public static void Quit() { quitRequested = true; PlayerPrefs.Save(); }
@@ -33,9 +24,7 @@ namespace UnityEngine
         {
             platform = RuntimePlatform.Android;
             internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-            systemLanguage = SystemLanguage.English;
             targetFrameRate = -1;
-            runInBackground = false;
             quitRequested = false;
         }
 

@@ -30,7 +30,7 @@ namespace UnityEngine
             if (m == null) return false;
             var ps = m.GetParameters();
             var result = Invoke(m, c, ps.Length == 0 ? null : new[] { arg ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) });
-            if (result is IEnumerator e && c is MonoBehaviour mb) Coroutines.Start(mb, e, null);
+            if (result is IEnumerator e && c is MonoBehaviour mb) Coroutines.Start(mb, e);
             return true;
         }
 

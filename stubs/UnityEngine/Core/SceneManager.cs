@@ -19,8 +19,8 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        internal class Info { public string name; public int buildIndex; public bool loaded; }
-        class Pending { public string name; public int buildIndex; public LoadSceneMode mode; public AsyncOperation op; }
+        internal class Info { public string name; }
+        class Pending { public string name; public LoadSceneMode mode; public AsyncOperation op; }
 
         static readonly Dictionary<int, Info> scenes = new Dictionary<int, Info>();
         static readonly List<Pending> pending = new List<Pending>();
@@ -34,24 +34,24 @@ namespace UnityEngine.SceneManagement
         static SceneManager() { Reset(); }
 
         internal static Info Get(int handle) { return scenes.TryGetValue(handle, out var i) ? i : null; }
-        static int Add(string name, int buildIndex) { scenes[++nextHandle] = new Info { name = name, buildIndex = buildIndex, loaded = true }; return nextHandle; }
+        static int Add(string name) { scenes[++nextHandle] = new Info { name = name }; return nextHandle; }
 
         internal static void Reset()
         {
             scenes.Clear();
             pending.Clear();
-            dontDestroyScene = Add("DontDestroyOnLoad", -1);
-            activeHandle = Add("", 0);
+            dontDestroyScene = Add("DontDestroyOnLoad");
+            activeHandle = Add("");
         }
 
         public static Scene GetActiveScene() { return new Scene(activeHandle); }
 
         public static void LoadScene(string sceneName) { LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Queue(sceneName, -1, mode); }
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Queue(sceneName, mode); }
 
-        static AsyncOperation Queue(string name, int buildIndex, LoadSceneMode mode)
+        static AsyncOperation Queue(string name, LoadSceneMode mode)
         {
-            var p = new Pending { name = name, buildIndex = buildIndex, mode = mode, op = new AsyncOperation() };
+            var p = new Pending { name = name, mode = mode, op = new AsyncOperation() };
             pending.Add(p);
             return p.op;
         }
@@ -59,7 +59,6 @@ namespace UnityEngine.SceneManagement
         static void Unload(int handle)
         {
             World.DestroyScene(handle);
-            scenes[handle].loaded = false;
             scenes.Remove(handle);
             sceneUnloaded?.Invoke(new Scene(handle));
         }
@@ -69,12 +68,12 @@ namespace UnityEngine.SceneManagement
         {
             foreach (var p in pending.ToArray())
             {
-                if (!p.op.allowSceneActivation) { p.op.progress = 0.9f; continue; }
+                if (!p.op.allowSceneActivation) continue;
                 pending.Remove(p);
                 if (p.mode == LoadSceneMode.Single)
                     foreach (var h in scenes.Keys.Where(h => h != dontDestroyScene).ToArray()) Unload(h);
                 var old = GetActiveScene();
-                var scene = new Scene(Add(p.name, p.buildIndex));
+                var scene = new Scene(Add(p.name));
                 if (p.mode == LoadSceneMode.Single)
                 {
                     activeHandle = scene.handle;

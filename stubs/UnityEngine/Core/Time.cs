@@ -13,10 +13,8 @@ namespace UnityEngine
         public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
         public static float fixedTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static int frameCount { get; private set; }
         public static float timeScale { get { return _timeScale; } set { _timeScale = value < 0f ? 0f : value; } }
-        public static int captureFramerate { get; set; }
         internal static float levelLoadTime;
 
         internal static void Advance(float dt)
@@ -39,7 +37,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             _deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = fixedTime = levelLoadTime = 0f;
-            frameCount = 0; _timeScale = 1f; fixedDeltaTime = 0.02f; maximumDeltaTime = 0.3333333f; captureFramerate = 0;
+            frameCount = 0; _timeScale = 1f; fixedDeltaTime = 0.02f;
             inFixedUpdate = false;
         }
     }

@@ -10,9 +10,8 @@ namespace UnityEngine
 {
     public struct AnimatorStateInfo
     {
-        internal int m_FullPath, m_Name, m_Tag;
-        internal float m_Time, m_Length, m_Speed;
-        internal bool m_Loop;
+        internal int m_Tag;
+        internal float m_Time;
         public float normalizedTime => m_Time;
         public bool IsTag(string tag) => Animator.StringToHash(tag) == m_Tag;
     }
@@ -27,7 +26,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        class StateDef { public string name, tag; public float length = 1f, speed = 1f; public bool loop; public int layer; }
+        class StateDef { public string name, tag; public float length = 1f, speed = 1f; public int layer; }
         class Current { public StateDef def; public float time; }
         class Attached { public StateMachineBehaviour behaviour; public string state; public int layer; }
 
@@ -85,8 +84,7 @@ namespace UnityEngine
             if (!current.TryGetValue(layer, out var c)) return default(AnimatorStateInfo);
             return new AnimatorStateInfo
             {
-                m_FullPath = StringToHash(GetLayerName(layer) + "." + c.def.name), m_Name = StringToHash(c.def.name), m_Tag = StringToHash(c.def.tag ?? ""),
-                m_Time = c.time, m_Length = c.def.length, m_Speed = c.def.speed, m_Loop = c.def.loop
+                m_Tag = StringToHash(c.def.tag ?? ""), m_Time = c.time
             };
         }
         public string GetCurrentStateName(int layer = 0) => current.TryGetValue(layer, out var c) ? c.def.name : null;
@@ -133,7 +131,7 @@ namespace UnityEngine
         public int AddLayer(string name) { if (!layers.Contains(name)) layers.Add(name); return layers.IndexOf(name); }
         public void DefineState(string name, string tag = null, int layer = 0, float length = 1f, bool loop = false, float stateSpeed = 1f)
         {
-            var d = Define(name, tag, layer); d.layer = layer; d.length = length; d.loop = loop; d.speed = stateSpeed;
+            var d = Define(name, tag, layer); d.layer = layer; d.length = length; d.speed = stateSpeed;
         }
         // state == null attaches the behaviour to every state of the layer.
         public T AddBehaviour<T>(string state = null, int layer = 0) where T : StateMachineBehaviour, new() { var b = new T(); AddBehaviour(b, state, layer); return b; }

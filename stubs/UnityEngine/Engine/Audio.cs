@@ -51,8 +51,7 @@ namespace UnityEngine
     public class AudioListener : Behaviour
     {
         public static float volume = 1f;
-        public static bool pause;
-        static AudioListener() { Host.Resetting += () => { volume = 1f; pause = false; }; }
+        static AudioListener() { Host.Resetting += () => { volume = 1f; }; }
     }
 }
 

@@ -58,14 +58,11 @@ namespace UnityEngine
         public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(ScreenToViewportPoint(s));
     }
 
-    public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
-
     public static class Screen
     {
         public static int width = 1920, height = 1080;
         public static float dpi = 160f;
-        public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
-        static Screen() { Host.Resetting += () => { width = 1920; height = 1080; dpi = 160f; orientation = ScreenOrientation.LandscapeLeft; }; }
+        static Screen() { Host.Resetting += () => { width = 1920; height = 1080; dpi = 160f; }; }
     }
 
     public struct Ray

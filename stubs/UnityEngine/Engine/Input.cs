@@ -6,20 +6,12 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-    public enum TouchType { Direct = 0, Indirect = 1, Stylus = 2 }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
-        public TouchType type { get; set; }
-        public Touch(int fingerId, Vector2 position, TouchPhase phase, Vector2 deltaPosition = default(Vector2))
-        { this.fingerId = fingerId; this.position = rawPosition = position; this.phase = phase; this.deltaPosition = deltaPosition; deltaTime = 0; tapCount = 1; type = TouchType.Direct; }
+        public Touch(int fingerId, Vector2 position, TouchPhase phase) { this.position = position; this.phase = phase; }
     }
 
     public enum KeyCode
@@ -40,7 +32,7 @@ namespace UnityEngine
         static Touch[] _touches = new Touch[0];
         static Vector3 _mouse;
 
-        public static bool touchSupported, multiTouchEnabled = true, simulateMouseWithTouches = true, mousePresent = true;
+        public static bool touchSupported, simulateMouseWithTouches = true;
 
         static Input() { Host.FrameEnded += EndFrame; Host.Resetting += Clear; }
 
@@ -49,12 +41,12 @@ namespace UnityEngine
             down.Clear(); up.Clear();
             foreach (var k in held.Where(k => k.StartsWith("once:")).ToArray()) { held.Remove(k); held.Remove(k.Substring(5)); up.Add(k.Substring(5)); }
             _touches = _touches.Where(t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled)
-                .Select(t => { t.phase = TouchPhase.Stationary; t.deltaPosition = Vector2.zero; return t; }).ToArray();
+                .Select(t => { t.phase = TouchPhase.Stationary; return t; }).ToArray();
         }
         static void Clear()
         {
             held.Clear(); down.Clear(); up.Clear(); axes.Clear(); _touches = new Touch[0]; _mouse = Vector3.zero;
-            touchSupported = false; multiTouchEnabled = true; simulateMouseWithTouches = true; mousePresent = true;
+            touchSupported = false; simulateMouseWithTouches = true;
         }
         static void Set(string key, bool isDown)
         {
@@ -91,8 +83,6 @@ namespace UnityEngine
     public class TouchScreenKeyboard
     {
         public static bool hideInput;
-        public string text { get; set; }
-        public bool active { get; set; }
-        public static TouchScreenKeyboard Open(string text) => new TouchScreenKeyboard { text = text, active = true };
+        public static TouchScreenKeyboard Open(string text) => new TouchScreenKeyboard();
     }
 }

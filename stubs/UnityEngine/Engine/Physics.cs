@@ -45,18 +45,18 @@ namespace UnityEngine
         public virtual bool OverlapPoint(Vector2 p) => Inside(Shape(), p);
         // World-space outline (a polygon); a circle overrides the hit tests.
         internal virtual Vector2[] Shape() => new Vector2[0];
-        internal virtual bool Hit(Vector2 o, Vector2 d, float max, out float dist, out Vector2 normal)
+        internal virtual bool Hit(Vector2 o, Vector2 d, float max, out float dist)
         {
-            var s = Shape(); dist = float.MaxValue; normal = Vector2.zero;
+            var s = Shape(); dist = float.MaxValue;
             if (s.Length == 0) return false;
-            if (Inside(s, o)) { dist = 0; normal = -d; return true; }
+            if (Inside(s, o)) { dist = 0; return true; }
             for (int i = 0; i < s.Length; i++)
             {
                 Vector2 a = s[i], e = s[(i + 1) % s.Length] - a;
                 float den = d.x * e.y - d.y * e.x; if (Math.Abs(den) < 1e-9f) continue;
                 Vector2 w = a - o;
                 float t = (w.x * e.y - w.y * e.x) / den, u = (w.x * d.y - w.y * d.x) / den;
-                if (t >= 0 && t <= max && u >= 0 && u <= 1 && t < dist) { dist = t; var n = new Vector2(e.y, -e.x).normalized; normal = Vector2.Dot(n, d) > 0 ? -n : n; }
+                if (t >= 0 && t <= max && u >= 0 && u <= 1 && t < dist) dist = t;
             }
             return dist != float.MaxValue;
         }
@@ -83,14 +83,14 @@ namespace UnityEngine
         float WorldRadius { get { var s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)); } }
         internal override Vector2[] Shape() { var c = Center; float r = WorldRadius; return new[] { c + new Vector2(-r, -r), c + new Vector2(r, -r), c + new Vector2(r, r), c + new Vector2(-r, r) }; }
         public override bool OverlapPoint(Vector2 p) => (p - Center).sqrMagnitude <= WorldRadius * WorldRadius;
-        internal override bool Hit(Vector2 o, Vector2 d, float max, out float dist, out Vector2 normal)
+        internal override bool Hit(Vector2 o, Vector2 d, float max, out float dist)
         {
-            var c = Center; float r = WorldRadius; var m = o - c; dist = 0; normal = Vector2.zero;
+            var c = Center; float r = WorldRadius; var m = o - c; dist = 0;
             float b = Vector2.Dot(m, d), cc = m.sqrMagnitude - r * r;
-            if (cc <= 0) { normal = -d; return true; }
+            if (cc <= 0) return true;
             float disc = b * b - cc; if (b > 0 || disc < 0) return false;
             dist = -b - (float)Math.Sqrt(disc); if (dist > max) return false;
-            normal = (o + d * dist - c).normalized; return true;
+            return true;
         }
     }
 
@@ -107,48 +107,27 @@ namespace UnityEngine
         public int colliderMask = -1;
     }
 
-    public struct ContactPoint2D
-    {
-        public Vector2 point { get; set; }
-        public Collider2D collider { get; set; }
-        public Collider2D otherCollider { get; set; }
-    }
-
-    // The message argument of OnCollisionEnter2D/Stay2D/Exit2D: `collider` is the other object's collider, `otherCollider` the receiver's.
+    // The message argument of OnCollisionEnter2D/Stay2D/Exit2D: `collider` is the other object's collider.
     public class Collision2D
     {
         public Collider2D collider { get; set; }
-        public Collider2D otherCollider { get; set; }
-        public ContactPoint2D[] contacts { get; set; }
         GameObject _go;
         public GameObject gameObject => collider != null ? collider.gameObject : _go;
-        public Collision2D() { contacts = new ContactPoint2D[0]; }
-        public Collision2D(Collider2D other, Collider2D own = null, params ContactPoint2D[] contacts)
-        {
-            collider = other; otherCollider = own; _go = other != null ? other.gameObject : null;
-            this.contacts = contacts.Length > 0 ? contacts : other == null ? new ContactPoint2D[0] :
-                new[] { new ContactPoint2D { point = other.transform.position, collider = other, otherCollider = own } };
-        }
+        public Collision2D(Collider2D other) { collider = other; _go = other != null ? other.gameObject : null; }
         public Collision2D(GameObject other) : this(other != null ? other.GetComponent<Collider2D>() : null) { _go = other; }
     }
 
     public struct RaycastHit2D
     {
         public Vector2 point { get; set; }
-        public Vector2 normal { get; set; }
-        public Vector2 centroid { get; set; }
         public float distance { get; set; }
-        public float fraction { get; set; }
-        public Collider2D collider { get; set; }
     }
 
     public static class Physics2D
     {
         public const int DefaultRaycastLayers = -5;
-        public static Vector2 gravity = new Vector2(0, -9.81f);
         public static bool queriesHitTriggers = true, queriesStartInColliders = true;
-        static readonly HashSet<(Collider2D, Collider2D)> ignored = new HashSet<(Collider2D, Collider2D)>();
-        static Physics2D() { Host.Resetting += () => { ignored.Clear(); gravity = new Vector2(0, -9.81f); queriesHitTriggers = queriesStartInColliders = true; }; }
+        static Physics2D() { Host.Resetting += () => { queriesHitTriggers = queriesStartInColliders = true; }; }
 
         static IEnumerable<Collider2D> Colliders(int mask) => Object.FindObjectsOfType<Collider2D>()
             .Where(c => c.isActiveAndEnabled && (queriesHitTriggers || !c.isTrigger) && (mask & (1 << c.gameObject.layer)) != 0);
@@ -160,8 +139,8 @@ namespace UnityEngine
             var d = direction.normalized; var hits = new List<RaycastHit2D>();
             foreach (var c in Colliders(layerMask))
             {
-                if (!c.Hit(origin, d, distance, out float t, out Vector2 n) || (t == 0 && !queriesStartInColliders)) continue;
-                hits.Add(new RaycastHit2D { collider = c, distance = t, point = origin + d * t, normal = n, centroid = origin + d * t, fraction = float.IsInfinity(distance) ? 0 : t / distance });
+                if (!c.Hit(origin, d, distance, out float t) || (t == 0 && !queriesStartInColliders)) continue;
+                hits.Add(new RaycastHit2D { distance = t, point = origin + d * t });
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }

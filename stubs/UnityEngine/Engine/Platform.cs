@@ -13,14 +13,11 @@ namespace UnityEngine
 
     public class WWW : IEnumerator, IDisposable
     {
-        public string url { get; }
         public string text { get; } = "";
         public byte[] bytes { get; } = new byte[0];
-        public string error { get; }
         public bool isDone => true;
         public WWW(string url)
         {
-            this.url = url;
             try
             {
                 if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
@@ -28,9 +25,8 @@ namespace UnityEngine
                     bytes = File.ReadAllBytes(new Uri(url).LocalPath);
                     text = System.Text.Encoding.UTF8.GetString(bytes);
                 }
-                else error = "Cannot connect to destination host";
             }
-            catch (Exception e) { error = e.Message; }
+            catch (Exception) { }
         }
         public bool MoveNext() => !isDone;
         public void Reset() { }

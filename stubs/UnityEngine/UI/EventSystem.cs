@@ -61,8 +61,7 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        readonly EventSystem m_EventSystem;
-        public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public class PointerEventData : BaseEventData
@@ -73,11 +72,7 @@ namespace UnityEngine.EventSystems
         public InputButton button;
     }
 
-    public struct RaycastResult
-    {
-        public GameObject gameObject;
-        public Vector2 screenPosition;
-    }
+    public struct RaycastResult { }
 }
 
 namespace UnityEngine.UI
@@ -98,7 +93,7 @@ namespace UnityEngine.UI
                 if (cam != null) { a = cam.WorldToScreenPoint(a); b = cam.WorldToScreenPoint(b); }
                 var p = eventData.position;
                 if (p.x >= Mathf.Min(a.x, b.x) && p.x <= Mathf.Max(a.x, b.x) && p.y >= Mathf.Min(a.y, b.y) && p.y <= Mathf.Max(a.y, b.y))
-                    resultAppendList.Add(new EventSystems.RaycastResult { gameObject = g.gameObject, screenPosition = p });
+                    resultAppendList.Add(new EventSystems.RaycastResult());
             }
         }
     }

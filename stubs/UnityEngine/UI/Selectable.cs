@@ -17,17 +17,14 @@ namespace UnityEngine.UI
     [System.Serializable]
     public struct ColorBlock
     {
-        public Color normalColor, highlightedColor, pressedColor, disabledColor;
-        public float colorMultiplier, fadeDuration;
+        public Color normalColor, pressedColor;
         public static ColorBlock defaultColorBlock
         {
             get
             {
                 return new ColorBlock
                 {
-                    normalColor = Color.white, highlightedColor = new Color(0.9607843f, 0.9607843f, 0.9607843f, 1f),
-                    pressedColor = new Color(0.7843137f, 0.7843137f, 0.7843137f, 1f), disabledColor = new Color(0.7843137f, 0.7843137f, 0.7843137f, 0.5019608f),
-                    colorMultiplier = 1f, fadeDuration = 0.1f
+                    normalColor = Color.white, pressedColor = new Color(0.7843137f, 0.7843137f, 0.7843137f, 1f)
                 };
             }
         }
