@@ -34,21 +34,8 @@ public class FishTests : GameTest
         dory.m_doryDiedFabricEvent = "SFX/Dory/Died";
         dory.m_bubblesLostParticles = Make<ParticleSystem>("BubblesLost", fish.transform);
 
-        var container = new GameObject("CameraContainerPrefab").transform;
-        rig = Make<DoryCameraController>("CameraRig", container);
-        rig.gameObject.AddComponent<Animator>();
-        cam = Make<Camera>("Main Camera", rig.transform);
-        cam.orthographic = true;
-        cam.tag = "MainCamera";
-        cam.transform.localPosition = new Vector3(0, 0, -10);
-        var shake = rig.gameObject.AddComponent<PerlinShake>();
-        shake.m_objectsToShake = new[] { cam.gameObject };
-        shake.m_shakeDefinitons = new[] { new Vector3(0.2f, 4, 0.1f), new Vector3(0.4f, 4, 0.2f), new Vector3(0.6f, 4, 0.5f) };
-
-        var counter = new GameObject("BubbleCounterPrefab");
-        counter.AddComponent<Animator>();
-        counter.AddComponent<Text>().text = "0";
-        Make<Animator>("BubbleCollectable", counter.transform);
+        rig = MakeCameraRigAndHud();
+        cam = Camera.main;
 
         var root = new GameObject("Root");
         root.SetActive(false);

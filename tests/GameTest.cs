@@ -48,4 +48,24 @@ public abstract class GameTest : IDisposable
         if (parent != null) go.transform.SetParent(parent, false);
         return go.AddComponent<T>();
     }
+
+    // A level scene's camera rig (a shaking rig under "CameraContainerPrefab", the orthographic main camera
+    // in it) and its bubble HUD ("BubbleCounterPrefab" with its Text and "BubbleCollectable").
+    protected static DoryCameraController MakeCameraRigAndHud()
+    {
+        var rig = Make<DoryCameraController>("CameraRig", new GameObject("CameraContainerPrefab").transform);
+        rig.gameObject.AddComponent<Animator>();
+        var cam = Make<Camera>("Main Camera", rig.transform);
+        cam.orthographic = true;
+        cam.tag = "MainCamera";
+        cam.transform.localPosition = new Vector3(0, 0, -10);
+        var shake = rig.gameObject.AddComponent<PerlinShake>();
+        shake.m_objectsToShake = new[] { cam.gameObject };
+        shake.m_shakeDefinitons = new[] { new Vector3(0.2f, 4, 0.1f), new Vector3(0.4f, 4, 0.2f), new Vector3(0.6f, 4, 0.5f) };
+        var counter = new GameObject("BubbleCounterPrefab");
+        counter.AddComponent<Animator>();
+        counter.AddComponent<UnityEngine.UI.Text>().text = "0";
+        Make<Animator>("BubbleCollectable", counter.transform);
+        return rig;
+    }
 }

@@ -29,19 +29,8 @@ public class LevelGoalTests : GameTest
         fish.AddComponent<DoryLipSyncController>();
         Make<AudioManager>("AudioManager");
 
-        var rig = Make<DoryCameraController>("CameraRig", new GameObject("CameraContainerPrefab").transform);
-        rig.gameObject.AddComponent<Animator>();
-        cam = Make<Camera>("Main Camera", rig.transform);
-        cam.orthographic = true;
-        cam.tag = "MainCamera";
-        cam.transform.localPosition = new Vector3(0, 0, -10);
-        var shake = rig.gameObject.AddComponent<PerlinShake>();
-        shake.m_objectsToShake = new[] { cam.gameObject };
-        shake.m_shakeDefinitons = new[] { new Vector3(0.2f, 4, 0.1f), new Vector3(0.4f, 4, 0.2f), new Vector3(0.6f, 4, 0.5f) };
-        var counter = new GameObject("BubbleCounterPrefab");
-        counter.AddComponent<Animator>();
-        counter.AddComponent<Text>().text = "0";
-        Make<Animator>("BubbleCollectable", counter.transform);
+        MakeCameraRigAndHud();
+        cam = Camera.main;
 
         var root = new GameObject("Root");
         root.SetActive(false);
