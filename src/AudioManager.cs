@@ -2,7 +2,8 @@
  * Plays the player fish's voice lines through Fabric. A dialog sequence posts its events one after
  * another, each once the one before has ended, and emits VOSequenceCompleteSignal on the frame
  * after the last has ended. A new sequence stops and replaces the running one, unless it is asked
- * to append (replaceCurrent false), as the cutscenes' AddVOToSequence handlers do.
+ * to append (replaceCurrent false), as the cutscenes' AddVOToSequence handlers do. A line stopped
+ * from outside, as a cutscene skip does, ends its sequence without completing it.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -80,10 +81,19 @@ public class AudioManager : Singleton<AudioManager>
 	private void PlayNext()
 	{
 		_currentEvent = _sequence.Dequeue();
-		if (!EventManager.Instance.PostEvent(_currentEvent))
+		if (!EventManager.Instance.PostEventNotify(_currentEvent, OnDialogNotify))
 		{
 			Debug.LogWarning("AudioManager: could not play dialog " + _currentEvent);
 			_currentEvent = null;
+		}
+	}
+
+	private void OnDialogNotify(EventNotificationType type, string eventName, object info, GameObject gameObject)
+	{
+		if (type == EventNotificationType.OnStop && eventName == _currentEvent)
+		{
+			_currentEvent = null;
+			StopSequence();
 		}
 	}
 

@@ -25,6 +25,7 @@ public class IntroCutscene : MonoBehaviour
 	protected Animator _animator;
 	private Script _script;
 	private bool _isIntroPlaying;
+	private SignalConnection _introVOConnection;
 	
 	//--------------------------------------
 	// PRIVATE METHODS
@@ -131,13 +132,14 @@ public class IntroCutscene : MonoBehaviour
 		
 		GameManager.Instance.m_levelManager.PlayBGM();
 		AudioManager.Instance.PlayDoryDialogSequence(m_VOBeforeProp1Selection);
-		AudioManager.Instance.VOSequenceCompleteSignal.Connect( IntroVOCompleteHandler ).Once();
+		_introVOConnection = AudioManager.Instance.VOSequenceCompleteSignal.Connect( IntroVOCompleteHandler ).Once();
 	}
 	
 	public void IntroVOCompleteHandler()
 	{
 		Debug.Log("IntroCutscene::IntroVOCompleteHandler() ");
 		_isIntroPlaying = false;
+		_introVOConnection.Dispose();
 		_animator.SetTrigger("IntroVOComplete");
 		foreach(var eventName in m_VOBeforeProp1Selection)
 		{

@@ -248,6 +248,10 @@ public class LevelStartTests : GameTest
         ExecuteEvents.Execute(l.skip.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
         Assert.True(l.introAnim.GetBool("IntroVOComplete") && !l.skip.gameObject.activeSelf);
         Assert.Contains("DX/Intro/A", EventManager.stoppedEvents);
+        l.intro.PlayVODuringProp1Selection();
+        Host.RunFor(0.5f);
+        Assert.Equal(new[] { "A", "Pick1" }, Posted.Where(e => e.StartsWith("DX/Intro/")).Select(e => e.Substring(9)));
+        Assert.Single(Debug.Logs, m => m.StartsWith("IntroCutscene::IntroVOCompleteHandler"));
     }
 
     [Fact]

@@ -1,4 +1,4 @@
-// Stand-in for the Fabric audio middleware's EventManager, FabricManager and AudioComponent: no audio; posted events are logged and kept "active" until stopped, until the next frame, or for a length the host part gives.
+// Stand-in for the Fabric audio middleware's EventManager, FabricManager and AudioComponent: no audio; posted events are logged and kept "active" until stopped, until the next frame, or for a length the host part gives; a stop is told to the event's notify callback.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,9 +8,11 @@ namespace Fabric
 
     public enum EventNotificationType { None = 0, OnPlay = 1, OnStop = 2, OnPaused = 3, OnFinished = 4 }
 
+    public delegate void OnEventNotify(EventNotificationType type, string eventName, object info, GameObject gameObject);
+
     public class EventManager : MonoBehaviour
     {
-        class Playing { public string name; public GameObject go; public float left; public int frame; }
+        class Playing { public string name; public GameObject go; public float left; public int frame; public OnEventNotify notify; }
 
         static EventManager _instance;
         static readonly List<Playing> playing = new List<Playing>();
@@ -55,7 +57,10 @@ namespace Fabric
         public bool PostEvent(string eventName, GameObject parentGameObject) { return PostEvent(eventName, EventAction.PlaySound, parentGameObject); }
         public bool PostEvent(string eventName, EventAction eventAction) { return PostEvent(eventName, eventAction, null); }
 
-        public bool PostEvent(string eventName, EventAction eventAction, GameObject parentGameObject)
+        public bool PostEvent(string eventName, EventAction eventAction, GameObject parentGameObject) { return Post(eventName, eventAction, parentGameObject, null); }
+        public bool PostEventNotify(string eventName, OnEventNotify onEventNotify) { return Post(eventName, EventAction.PlaySound, null, onEventNotify); }
+
+        bool Post(string eventName, EventAction eventAction, GameObject parentGameObject, OnEventNotify notify)
         {
             if (string.IsNullOrEmpty(eventName)) return false;
             if (eventAction == EventAction.PlaySound)
@@ -66,11 +71,14 @@ namespace Fabric
                 float len;
                 p.left = lengths.TryGetValue(eventName, out len) ? len : -1f;
                 p.frame = frame;
+                p.notify = notify;
             }
             else
             {
                 stoppedEvents.Add(eventName);
-                playing.RemoveAll(e => e.name == eventName && (parentGameObject == null || eventAction == EventAction.StopAll || e.go == parentGameObject));
+                var stopped = playing.FindAll(e => e.name == eventName && (parentGameObject == null || eventAction == EventAction.StopAll || e.go == parentGameObject));
+                playing.RemoveAll(stopped.Contains);
+                foreach (var e in stopped) if (e.notify != null) e.notify(EventNotificationType.OnStop, e.name, null, e.go);
             }
             return true;
         }
