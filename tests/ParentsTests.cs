@@ -168,7 +168,7 @@ public class ParentsTests : GameTest
     }
 
     [Fact]
-    public void ParentsAreaNoButtonOfflineRegionsAndReferralOffAndroid()
+    public void ParentsAreaNoButtonOfflineRegionsAndReferralStore()
     {
         TextLocalization.GetText("device-okBtn"); // the texts were read at boot, before the region is known
         LocalizationUtil.m_regionPrefix = "fr";
@@ -204,5 +204,8 @@ public class ParentsTests : GameTest
         Application.platform = RuntimePlatform.WindowsPlayer;
         new GameObject("More").AddComponent<ReferralStorePlugin>().MoreDisneyPressed();
         Assert.DoesNotContain(Debug.Logs, l => l.Contains("AndroidJava") || l.StartsWith("Exception"));
+        Application.platform = RuntimePlatform.Android;
+        Object.FindObjectOfType<ReferralStorePlugin>().MoreDisneyPressed();
+        Assert.Contains("AndroidJava: com.fuel.disneyreferral.ReferralStore.Instance.openStore", Debug.Logs);
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for Unity's Caching, WWW and the Android JNI bridge (AndroidJavaClass/AndroidJavaObject): plain;
-// WWW reads file:// URLs and makes no network requests; the Java bridge answers default values and logs.
+// WWW reads file:// URLs and makes no network requests; the Java bridge logs each call and answers default values,
+// or, where a Java object is asked for, a stand-in object named after the class and member asked for.
 using System;
 using System.Collections;
 using System.IO;
@@ -38,10 +39,10 @@ namespace UnityEngine
     {
         protected readonly string className;
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
-        protected static T None<T>(string what) { Debug.Log("AndroidJava: " + what + " is not available off Android"); return default(T); }
-        public void Call(string methodName, params object[] args) => None<object>(className + "." + methodName);
-        public T CallStatic<T>(string methodName, params object[] args) => None<T>(className + "." + methodName);
-        public T GetStatic<T>(string fieldName) => None<T>(className + "." + fieldName);
+        protected static T Answer<T>(string what) { Debug.Log("AndroidJava: " + what); return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(what) : default(T); }
+        public void Call(string methodName, params object[] args) => Answer<object>(className + "." + methodName);
+        public T CallStatic<T>(string methodName, params object[] args) => Answer<T>(className + "." + methodName);
+        public T GetStatic<T>(string fieldName) => Answer<T>(className + "." + fieldName);
         public void Dispose() { }
     }
 
