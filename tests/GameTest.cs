@@ -68,4 +68,22 @@ public abstract class GameTest : IDisposable
         Make<Animator>("BubbleCollectable", counter.transform);
         return rig;
     }
+
+    // A level's intro cutscene with its three prop buttons, and the level's props as prefabs that name their voice line.
+    protected static IntroCutscene MakeIntroCutscene(GameManager game)
+    {
+        var intro = new GameObject("IntroCutscene");
+        intro.AddComponent<Animator>();
+        var cutscene = intro.AddComponent<IntroCutscene>();
+        cutscene.UIImages = new SpriteRenderer[3];
+        for (int i = 0; i < 3; i++)
+        {
+            cutscene.UIImages[i] = Make<SpriteRenderer>("Image", Make<UnityEngine.UI.Button>("Prop" + i, intro.transform).transform);
+            var prop = new GameObject(game.m_applicableProps[i] + "PropPrefab");
+            prop.AddComponent<SpriteRenderer>();
+            prop.AddComponent<PropNameVOReference>().m_propNameVOAudioClip = "DX/Props/" + i;
+            Host.RegisterResource("PropPrefabs/" + prop.name, prop);
+        }
+        return cutscene;
+    }
 }

@@ -51,19 +51,8 @@ public class LevelGoalTests : GameTest
         level.m_propOutroCutscene = outro;
         root.SetActive(true);
 
-        var intro = new GameObject("IntroCutscene");
-        intro.AddComponent<Animator>();
-        var cutscene = intro.AddComponent<IntroCutscene>();
-        cutscene.UIImages = new SpriteRenderer[3];
-        for (int i = 0; i < 3; i++)
-        {
-            cutscene.UIImages[i] = Make<SpriteRenderer>("Image", Make<Button>("Prop" + i, intro.transform).transform);
-            var prop = new GameObject(game.m_applicableProps[i] + "PropPrefab");
-            prop.AddComponent<SpriteRenderer>();
-            prop.AddComponent<PropNameVOReference>().m_propNameVOAudioClip = "DX/Props/" + i;
-            Host.RegisterResource("PropPrefabs/" + prop.name, prop);
-        }
-        level.m_introCutscene = intro;
+        var cutscene = MakeIntroCutscene(game);
+        level.m_introCutscene = cutscene.gameObject;
 
         Host.Run(3);
         cutscene.PropSelected(PropManager.PropType.Boot);
