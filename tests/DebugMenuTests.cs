@@ -7,7 +7,6 @@ using Xunit;
 
 public class DebugMenuTests : GameTest
 {
-    static void Click(GameObject go) { ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler); }
 
     [Fact]
     public void LevelSelectDebugMenuOpensOnDoubleClickAndClearsProgress()

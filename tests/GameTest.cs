@@ -6,6 +6,8 @@ using System.Reflection;
 using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -49,6 +51,21 @@ public abstract class GameTest : IDisposable
         return go.AddComponent<T>();
     }
 
+    // A UI element (RectTransform and Image, a Button unless told otherwise) under parent.
+    protected static GameObject Ui(string name, Transform parent, bool button = true)
+    {
+        var go = new GameObject(name, typeof(RectTransform), typeof(Image));
+        if (button) go.AddComponent<Button>();
+        go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    // A pointer click on go, as the EventSystem sends it.
+    protected static void Click(GameObject go)
+    {
+        ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+    }
+
     // A level scene's camera rig (a shaking rig under "CameraContainerPrefab", the orthographic main camera
     // in it) and its bubble HUD ("BubbleCounterPrefab" with its Text and "BubbleCollectable").
     protected static DoryCameraController MakeCameraRigAndHud()
@@ -64,7 +81,7 @@ public abstract class GameTest : IDisposable
         shake.m_shakeDefinitons = new[] { new Vector3(0.2f, 4, 0.1f), new Vector3(0.4f, 4, 0.2f), new Vector3(0.6f, 4, 0.5f) };
         var counter = new GameObject("BubbleCounterPrefab");
         counter.AddComponent<Animator>();
-        counter.AddComponent<UnityEngine.UI.Text>().text = "0";
+        counter.AddComponent<Text>().text = "0";
         Make<Animator>("BubbleCollectable", counter.transform);
         return rig;
     }
@@ -78,7 +95,7 @@ public abstract class GameTest : IDisposable
         cutscene.UIImages = new SpriteRenderer[3];
         for (int i = 0; i < 3; i++)
         {
-            cutscene.UIImages[i] = Make<SpriteRenderer>("Image", Make<UnityEngine.UI.Button>("Prop" + i, intro.transform).transform);
+            cutscene.UIImages[i] = Make<SpriteRenderer>("Image", Make<Button>("Prop" + i, intro.transform).transform);
             var prop = new GameObject(game.m_applicableProps[i] + "PropPrefab");
             prop.AddComponent<SpriteRenderer>();
             prop.AddComponent<PropNameVOReference>().m_propNameVOAudioClip = "DX/Props/" + i;

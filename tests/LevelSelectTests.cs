@@ -107,7 +107,7 @@ public class LevelSelectTests : GameTest
         Assert.DoesNotContain("SFX/UI/PlayButton", EventManager.postedEvents);
         Assert.Equal(3, GlobalSettings.level._);
 
-        ExecuteEvents.Execute(buttons[1].gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        Click(buttons[1].gameObject);
         Assert.Contains("SFX/UI/PlayButton", EventManager.postedEvents);
         Assert.Equal(1, PlayerPrefs.GetInt("ll"));
         Assert.Contains("MX/Music_HomeLevelSelect", EventManager.stoppedEvents);

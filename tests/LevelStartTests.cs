@@ -245,7 +245,7 @@ public class LevelStartTests : GameTest
         Host.Run(2);
         l.intro.PlayIntroVO();
         Assert.True(l.skip.gameObject.activeSelf);
-        ExecuteEvents.Execute(l.skip.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        Click(l.skip.gameObject);
         Assert.True(l.introAnim.GetBool("IntroVOComplete") && !l.skip.gameObject.activeSelf);
         Assert.Contains("DX/Intro/A", EventManager.stoppedEvents);
         l.intro.PlayVODuringProp1Selection();

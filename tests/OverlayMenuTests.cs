@@ -5,15 +5,7 @@ using Xunit;
 
 public class OverlayMenuTests : GameTest
 {
-    static GameObject Ui(string name, Transform parent, bool button = true)
-    {
-        var go = new GameObject(name, typeof(RectTransform), typeof(Image));
-        if (button) go.AddComponent<Button>();
-        go.transform.SetParent(parent, false);
-        return go;
-    }
 
-    static void Click(GameObject go) { ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler); }
     static float Alpha(GameObject go) { return go.GetComponent<Image>().color.a; }
 
     GameObject open, close, menu, tint;

@@ -47,7 +47,6 @@ public class ParentsTests : GameTest
         Host.Step();
     }
 
-    static void Click(Component c) { ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler); }
     string Numbers => gate.transform.FindChild("TextPanel/Numbers").GetComponent<Text>().text;
 
     // Reads the four digits the gate shows in words and presses them (or wrong ones).
@@ -58,7 +57,7 @@ public class ParentsTests : GameTest
         Assert.Equal(4, digits.Length);
         Assert.DoesNotContain(-1, digits);
         if (!right) digits[3] = (digits[3] + 1) % 10;
-        foreach (var d in digits) Click(gate.transform.FindChild("ButtonPanel").GetChild(d));
+        foreach (var d in digits) Click(gate.transform.FindChild("ButtonPanel").GetChild(d).gameObject);
     }
 
     static string[] AgeGateLogs() => DMOAnalytics.SharedAnalytics.loggedEvents
@@ -126,7 +125,7 @@ public class ParentsTests : GameTest
         var to = new[] { "gift_this_app", "help_screen", "settings_screen", "credits_page", "more_disney" };
         for (int i = 4; i >= 0; i--)
         {
-            Click(tabs[i]);
+            Click(tabs[i].gameObject);
             Assert.Equal(Enumerable.Range(0, 5).Select(a => a == i), panels.Select(p => p.activeSelf));
             Assert.Equal(to[i], DMOAnalytics.SharedAnalytics.loggedEvents.Last(e => e.Key == "navigation_action").Value["to_location"]);
         }
@@ -143,7 +142,7 @@ public class ParentsTests : GameTest
         var store = Make<Button>("GiftButton", panels[0].transform).gameObject.AddComponent<AppStoreButton>();
         store.googleURL = "https://example.com/store"; store.confirmationPanel = confirm;
         Host.Step();
-        Click(store);
+        Click(store.gameObject);
         Assert.True(confirm.activeSelf);
         Assert.All(panels, p => Assert.False(p.activeSelf));
         screen.OnGotoAppStore();

@@ -11,15 +11,7 @@ public class PauseMenuTests : GameTest
     GameObject pauseBtn, menu, tint, play, replay, quit;
     EventSystem es;
 
-    static GameObject Ui(string name, Transform parent, bool button = true)
-    {
-        var go = new GameObject(name, typeof(RectTransform), typeof(Image));
-        if (button) go.AddComponent<Button>();
-        go.transform.SetParent(parent, false);
-        return go;
-    }
 
-    static void Click(GameObject go) { ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler); }
 
     PauseMenuController Level(bool animated, bool pauseGlobalTime)
     {

@@ -28,7 +28,6 @@ public class ProfileTests : GameTest
         Host.Step();
     }
 
-    static void Click(GameObject go) { ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler); }
     InputField Field => scene.m_newPlayerSelectButton.GetComponent<InputField>();
 
     [Fact]
