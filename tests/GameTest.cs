@@ -86,7 +86,7 @@ public abstract class GameTest : IDisposable
         return rig;
     }
 
-    // A level's intro cutscene with its three prop buttons, and the level's props as prefabs that name their voice line.
+    // A level's intro cutscene with its three prop buttons, and the level's props as prefabs (collider, sprite, voice line "DX/Props/<prop>").
     protected static IntroCutscene MakeIntroCutscene(GameManager game)
     {
         var intro = new GameObject("IntroCutscene");
@@ -96,9 +96,9 @@ public abstract class GameTest : IDisposable
         for (int i = 0; i < 3; i++)
         {
             cutscene.UIImages[i] = Make<SpriteRenderer>("Image", Make<Button>("Prop" + i, intro.transform).transform);
-            var prop = new GameObject(game.m_applicableProps[i] + "PropPrefab");
+            var prop = Make<BoxCollider2D>(game.m_applicableProps[i] + "PropPrefab").gameObject;
             prop.AddComponent<SpriteRenderer>();
-            prop.AddComponent<PropNameVOReference>().m_propNameVOAudioClip = "DX/Props/" + i;
+            prop.AddComponent<PropNameVOReference>().m_propNameVOAudioClip = "DX/Props/" + game.m_applicableProps[i];
             Host.RegisterResource("PropPrefabs/" + prop.name, prop);
         }
         return cutscene;

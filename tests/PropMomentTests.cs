@@ -56,19 +56,8 @@ public class PropMomentTests : GameTest
         scene?.Invoke(root);
         root.SetActive(true);
 
-        var intro = Go("IntroCutscene");
-        intro.AddComponent<Animator>();
-        var cut = intro.AddComponent<IntroCutscene>();
-        cut.UIImages = new SpriteRenderer[3];
-        for (int i = 0; i < 3; i++)
-        {
-            cut.UIImages[i] = Make<SpriteRenderer>("Image", Make<Button>("Prop" + i, intro.transform).transform);
-            var prefab = Make<BoxCollider2D>(game.m_applicableProps[i] + "PropPrefab").gameObject;
-            prefab.AddComponent<SpriteRenderer>();
-            prefab.AddComponent<PropNameVOReference>().m_propNameVOAudioClip = "DX/Props/" + game.m_applicableProps[i];
-            Host.RegisterResource("PropPrefabs/" + prefab.name, prefab);
-        }
-        level.m_introCutscene = intro;
+        var cut = MakeIntroCutscene(game);
+        level.m_introCutscene = cut.gameObject;
         Host.Run(3);
         cut.PropSelected(P.Cake);
         cut.PropSelected(P.Tuba);
