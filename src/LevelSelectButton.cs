@@ -37,7 +37,8 @@ public class LevelSelectButton : MonoBehaviour
 
     void Awake()
     {
-        _bubbleTrailContainer = transform.FindChild("BubbleTrail").gameObject;
+        var bubbleTrail = transform.FindChild("BubbleTrail");
+        _bubbleTrailContainer = bubbleTrail != null ? bubbleTrail.gameObject : null;
 
         if (_bubbleTrailContainer != null)
         {

@@ -168,7 +168,7 @@ public class LevelSelectScene : Disposer {
             _cameraPathAnim.Seek(_cameraPathAnim.percentage + m_percMoveCamera * m_pathVelocity * Time.deltaTime);
         }
 
-		if (Input.GetButton("Cancel")) {
+		if (Input.GetButtonDown("Cancel")) {
 			Preloader.Goto("TitleScene");
 		}
 	}

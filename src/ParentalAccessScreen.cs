@@ -96,6 +96,8 @@ public class ParentalAccessScreen : Disposer{
 	public override void OnDestroy()
 	{	
 		base.OnDestroy();
+		Prime31.EtceteraAndroidManager.alertButtonClickedEvent -= AlertButtonPrivacyPolicyClicked;
+		Prime31.EtceteraAndroidManager.alertButtonClickedEvent -= AlertButtonTermsOfUseClicked;
 		if( !_inAgeGate )
 			DMOAnalyticsWrapper.LogPageTiming( DMOAnalyticsWrapper.PARENTS_SCREEN, -1);
 	}
@@ -135,6 +137,7 @@ public class ParentalAccessScreen : Disposer{
 		}
 
 		Prime31.EtceteraAndroid.showAlert( TextLocalization.GetText("device-privacy-title"), TextLocalization.GetText("device-disneyWebpage"), TextLocalization.GetText( "device-noBtn" ), TextLocalization.GetText( "device-yesBtn" ) );
+		Prime31.EtceteraAndroidManager.alertButtonClickedEvent -= AlertButtonPrivacyPolicyClicked;
 		Prime31.EtceteraAndroidManager.alertButtonClickedEvent += AlertButtonPrivacyPolicyClicked;
 	}
 	
@@ -158,6 +161,7 @@ public class ParentalAccessScreen : Disposer{
 			return;
 		}
 		Debug.Log("Adding alert type.");
+		Prime31.EtceteraAndroidManager.alertButtonClickedEvent -= AlertButtonTermsOfUseClicked;
 		Prime31.EtceteraAndroidManager.alertButtonClickedEvent += AlertButtonTermsOfUseClicked;
 		
 		Prime31.EtceteraAndroid.showAlert( TextLocalization.GetText("device-terms-title"), TextLocalization.GetText("device-disneyWebpage"), TextLocalization.GetText( "device-noBtn" ), TextLocalization.GetText( "device-yesBtn" ) );

@@ -61,7 +61,7 @@ public class PauseMenuController : MonoBehaviour
 
 	public void OnDisable()
 	{
-		if(Fabric.EventManager.Instance != null)
+		if(Fabric.FabricManager.Instance != null)
 		{
 			Fabric.FabricManager.Instance.Pause(false);
 		}
@@ -74,7 +74,7 @@ public class PauseMenuController : MonoBehaviour
 
 	void OnApplicationFocus( bool focusStatus )
 	{
-		if(!focusStatus)
+		if(!focusStatus && GlobalSettings.isPaused._ == false)
 		{
 			PauseButtonClickedHandler();
 		}

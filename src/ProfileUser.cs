@@ -36,7 +36,7 @@ public class ProfileUser {
 
 		jsonStr = "{"
 		+ BuildJsonString("\"Achievements\":", "{" + _instance.m_achievementManager.ToJson())
-		+ "},\"UserName\":\"" + _instance.m_userName + "\"}";
+		+ "},\"UserName\":\"" + (_instance.m_userName ?? string.Empty).Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"}";
 
 		PlayerPrefs.SetString("user_" + _instance._userIndex, jsonStr);
 	}

@@ -43,10 +43,16 @@ public class TitleScene : MonoBehaviour
         if (Input.GetButtonDown("Cancel"))
         {
             EtceteraAndroid.showAlert(TextLocalization.GetText("device-quitApp-title"), TextLocalization.GetText("device-quitApp-desc"), TextLocalization.GetText("device-noBtn"), TextLocalization.GetText("device-yesBtn"));
+            EtceteraAndroidManager.alertButtonClickedEvent -= OnDialogClose;
             EtceteraAndroidManager.alertButtonClickedEvent += OnDialogClose;
             _introVO.Pause(true);
             Time.timeScale = 0.0f;
         }
+    }
+
+    private void OnDestroy()
+    {
+        EtceteraAndroidManager.alertButtonClickedEvent -= OnDialogClose;
     }
 
     private void OnApplicationFocus(bool focusStatus)

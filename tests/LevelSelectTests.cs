@@ -38,7 +38,8 @@ public class LevelSelectTests : GameTest
             var t = Child("Level" + (i + 1), root.transform).transform;
             t.localPosition = new Vector3(i * 10, 0, 0);
             t.gameObject.AddComponent<Selectable>();
-            var trail = Child("BubbleTrail", t).transform;
+            // The last level's button has no bubble trail.
+            var trail = Child(i < 12 ? "BubbleTrail" : "Glow", t).transform;
             Child("Bubble", trail);
             Child("Bubble", trail);
             Part<Animator>("Background", t);

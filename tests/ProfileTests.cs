@@ -78,7 +78,7 @@ public class ProfileTests : GameTest
     {
         BuildScene();
         Click(scene.m_profiles[0]);
-        Field.text = "Dory";
+        Field.text = "Dory \"D\" \\o/";
         Click(scene.m_newPlayerDoneButton);
         var a = ProfileUser.GetCurrentUser().m_achievementManager;
         a.GotAchievement(Achievements.ACHIEVEMENT_03);
@@ -91,7 +91,7 @@ public class ProfileTests : GameTest
         Host.Reset();
         RestartGame();
         var user = new ProfileUser(0);
-        Assert.Equal("Dory", user.m_userName);
+        Assert.Equal("Dory \"D\" \\o/", user.m_userName);
         Assert.True(user.m_achievementManager.HasAchievement(Achievements.ACHIEVEMENT_03));
         Assert.False(user.m_achievementManager.HasAchievement(Achievements.ACHIEVEMENT_00));
         Assert.False(user.m_achievementManager.HasAchievementNew(Achievements.ACHIEVEMENT_03));

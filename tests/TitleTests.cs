@@ -69,10 +69,9 @@ public class TitleTests : GameTest
         Assert.Equal(1f, Time.timeScale);
         Assert.False(Application.quitRequested);
 
-        // A second Cancel asks again; yes quits and logs the time on the title screen once.
-        Input.PressButton("Cancel");
-        Host.Step();
-        Assert.Equal(2, EtceteraAndroid.alerts.Count);
+        // Cancel asks again, each press; yes quits and logs the time on the title screen once.
+        for (int i = 0; i < 2; i++) { Input.PressButton("Cancel"); Host.Step(); }
+        Assert.Equal(3, EtceteraAndroid.alerts.Count);
         EtceteraAndroidManager.RaiseAlertButtonClicked("Yes");
         Assert.True(Application.quitRequested);
         Assert.Equal(1, Count("timing"));
