@@ -115,6 +115,9 @@ public class MotionTests : GameTest
         cam.fieldOfView = 40;
         var hand = Put<RectTransform>("Hand");
         hand.gameObject.AddComponent<Script>().Run(new lannevan.Follow(target.gameObject, 0.5f, true));
+        bool tracking = true, done = false;
+        var pin = Put<RectTransform>("Pin");
+        pin.gameObject.AddComponent<Script>().Run(new Sequence(new lannevan.Follow(target.gameObject, () => tracking, true), new CallFunction(() => done = true)));
         var a = Put<CameraPath>("PathA");
         var b = Put<CameraPath>("PathB");
         a.AddPoint(Vector3.zero); a.AddPoint(new Vector3(100, 0)); a.nextPath = b;
@@ -142,6 +145,12 @@ public class MotionTests : GameTest
         target.position += Vector3.up;
         Host.Step();
         Near(new Vector3(-1080, -216), hand.localPosition);
+        // One with a stop callback tracks until the callback says stop, then ends.
+        Near(new Vector3(-1080, -108), pin.localPosition);
+        Assert.False(done);
+        tracking = false;
+        Host.Step();
+        Assert.True(done);
     }
 
     [Fact]

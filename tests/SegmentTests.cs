@@ -69,7 +69,7 @@ public class SegmentTests : GameTest
         Assert.Equal(new[] { "Untagged", "A", "A", "A", "B" }, seen.Select(g => g.tag));
         for (int i = 1; i < seen.Count; i++) Assert.Equal(10f * i, Vector3.Dot(seen[i].transform.position, d), 3);
         for (int i = 2; i < 4; i++) Assert.NotEqual(seen[i].name, seen[i - 1].name);
-        Assert.True(seen[0] == null && seen[1] == null && seen[4] != null && ended > 0);
+        Assert.True(seen[0] == null && seen[1] == null && seen[4] != null && ended == 1);
     }
 
     [Fact]

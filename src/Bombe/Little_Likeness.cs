@@ -267,10 +267,8 @@ namespace Bombe
 			get { return _value; }
 			set {
 				T old = _value;
-				// Assigning a value equal to the current one emits nothing. Because Equals is
-				// called on the incoming value, assigning null for a reference type throws
-				// NullReferenceException.
-				if (!value.Equals (old)) {
+				// Assigning a value equal to the current one emits nothing; null compares as a value.
+				if (!Equals (value, old)) {
 					// The field is updated before the emit, so a listener that reads _ already
 					// sees the new value. For example, changing 3 to 5 emits (5, 3).
 					_value = value;
@@ -307,7 +305,7 @@ namespace Bombe
 			return changed.Connect(listener);
 		}
 		#region Object implementation
-		public string ToString()
+		public override string ToString()
 		{
 			// Concatenating with an empty string gives an empty string when _value is null,
 			// instead of throwing.

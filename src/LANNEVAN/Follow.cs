@@ -62,17 +62,17 @@ namespace lannevan
 				return -1;
 			}
 			
-			// In callback mode _time is unused: Update returns dt while the callback returns true,
-			// and returns -1 and stops tracking once it returns false.
+			// In callback mode _time is unused: Update returns -1 while the callback returns true,
+			// and returns dt and stops tracking once it returns false.
 			if (_stopSignal != null)
 			{
 				if (!_stopSignal())
 				{
 					m_tracking = false;
-					return -1;
+					return dt;
 				}
 				
-				return dt;
+				return -1;
 			}
 			
 			

@@ -53,10 +53,10 @@ namespace LANNEVAN.Animation
 				return;
 			}
 
-			// PerlinNoise returns roughly 0 to 1, so with range.x 2 the x offset spans about -1 to
-			// 3.
-			var offsetX = (-0.5f + Mathf.PerlinNoise(_countX, _startPerlin.x) * 2) * range.x;
-			var offsetY = (-0.5f + Mathf.PerlinNoise(_startPerlin.y, _countY) * 2) * range.y;
+			// PerlinNoise returns roughly 0 to 1, so with range.x 2 the x offset spans about -2 to
+			// 2.
+			var offsetX = (-0.5f + Mathf.PerlinNoise(_countX, _startPerlin.x)) * 2 * range.x;
+			var offsetY = (-0.5f + Mathf.PerlinNoise(_startPerlin.y, _countY)) * 2 * range.y;
 
 			_updates 		= 0;
 			_trans.localPosition = new Vector3(_startPosition.x + offsetX, _startPosition.y + offsetY, _startPosition.z);

@@ -70,7 +70,7 @@ namespace lannevan.platform2d
 
 			var diff			= _cameraArea.m_bounds.center.x - m_prevCamPos.x;
 			var trans			= _transforms[0];
-			var to				= trans.position.x + diff * m_xScaleFactor;
+			var to				= trans.position.x - diff * m_xScaleFactor;
 
 			float extraDiff		= 0;
 			var total			= to + (_segWidth*_transforms.Length);

@@ -15,6 +15,7 @@ namespace lannevan.platform2d {
         [SerializeField]
         private SpawnDirection _spawnDirection;
         private ISpawnDirectionLogic _spawnLogic;
+        private bool _segmentsHaveEnded;
         [SerializeField]
         private string _prefabLocation;
 
@@ -134,6 +135,7 @@ namespace lannevan.platform2d {
                     }
 
                     _spawnedGroups.Add(group);
+                    _segmentsHaveEnded = false;
 
                     if (checkForRemoval && queueItem.IsComplete()) {
                         m_queue.Remove(queueItem);
@@ -141,10 +143,15 @@ namespace lannevan.platform2d {
 
                     return group;
                 }
-                else Debug.Log("Spawning didn't work on object...");
+                else {
+                    Debug.Log("Spawning didn't work on object...");
+                    return null;
+                }
             }
 
-            segmentsEnded.Emit();
+            // The end is signalled once each time the queue runs out.
+            if (!_segmentsHaveEnded) segmentsEnded.Emit();
+            _segmentsHaveEnded = true;
             return null;
         }
 

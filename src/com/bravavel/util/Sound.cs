@@ -99,7 +99,8 @@ namespace com.bravavel.util {
 
 		public Playback PlayRandom(string id, float volume = 1f) {
 			if (_randomGroups.ContainsKey(id)) {
-				return GetRandomFromGroup(id).Play(volume);
+				Sound sound = GetRandomFromGroup(id);
+				return sound != null ? sound.Play(volume) : new DummyPlayback(null, volume);
 			}
 			Debug.LogWarning("Attempting to get sound ID not registered: " + id);
 			return new DummyPlayback(null, volume);
@@ -331,7 +332,7 @@ namespace com.bravavel.util {
 
 		public Playback PlayRandom(float volume = 1f) {
 			Sound sound = GetRandom();
-			return sound.Play(volume);
+			return sound != null ? sound.Play(volume) : new DummyPlayback(null, volume);
 		}
 
 		public void Dispose() {
@@ -407,11 +408,14 @@ namespace com.bravavel.util {
 			NormalPlayback playback = new NormalPlayback(m_pool.Take(), sound, volume, looping);
 			_activePlaybacks.Add(playback);
 
+			SignalConnection watcher = null;
 			System.Action<bool, bool> fun = (bool to, bool from) => {
 				OnPlaybackCompleted(playback);
+				watcher.Dispose();
+				_disposables.Remove(watcher);
 			};
 
-			SignalConnection watcher = playback.complete.changed.Connect(fun);
+			watcher = playback.complete.changed.Connect(fun);
 			_disposables.Add(watcher);
 
 			return playback;
