@@ -30,6 +30,21 @@ public class CastShadow : MonoBehaviour
 		_sr = _s.GetComponent<SpriteRenderer>();
 	}
 	
+	void OnEnable()
+	{
+		_s.SetActive(true);
+	}
+	
+	void OnDisable()
+	{
+		if(_s != null) _s.SetActive(false);
+	}
+	
+	void OnDestroy()
+	{
+		Destroy(_s);
+	}
+	
 	void Update ()
     {
 		if(_sr.isVisible || Time.frameCount % 30 == 0)

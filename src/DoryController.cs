@@ -229,11 +229,11 @@ public class DoryController : Singleton<DoryController>
 
 	public void UpdateMovement( Vector3 dir )
 	{
-		if ( Input.GetKeyDown( KeyCode.LeftShift ))
+		if ( Input.GetKey( KeyCode.LeftShift ))
 		{
 			_isShiftKeyDown = true;
 		}
-		else if ( Input.GetKeyUp( KeyCode.LeftShift ))
+		else
 		{
 			_isShiftKeyDown = false;
 		}

@@ -84,7 +84,7 @@ public class FollowPathAtOffset : MonoBehaviour
             }
             // On a looping first path with no previous path, a fraction of -0.02 becomes 0.98,
             // which wraps to its end.
-            if (currPath.loop)
+            else if (currPath.loop)
             {
                 currPathPercentage = 1 + currPathPercentage;
             }

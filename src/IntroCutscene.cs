@@ -114,8 +114,8 @@ public class IntroCutscene : MonoBehaviour
 			_availablePropChoicePrefabs = new GameObject[3];
 			for( var i = 0; i < _availablePropChoicePrefabs.Length; ++i )
 			{
-				_availablePropChoices[i] = m_applicableProps[i];
-				_availablePropChoicePrefabs[i] = PropManager.GetPropPrefab( m_applicableProps[i] );
+				_availablePropChoices[i] = m_applicableProps[i % m_applicableProps.Length];
+				_availablePropChoicePrefabs[i] = PropManager.GetPropPrefab( _availablePropChoices[i] );
 			}
 		}
 	}

@@ -188,6 +188,7 @@ public class LevelManager : MonoBehaviour
             if (flexibleSpawnLocation == null)
             {
                 Debug.LogError("You can't use the debug option TestFlexibleSpawn without having a corresponding FlexibleSpawnLocation game object in the scene.");
+                return;
             }
 
             DoryController.Instance.gameObject.transform.position = flexibleSpawnLocation.transform.position;
@@ -204,6 +205,7 @@ public class LevelManager : MonoBehaviour
             if (prop1SpawnLocation == null)
             {
                 Debug.LogError("You can't use the debug option TestPropMoment1 without having a corresponding Prop1SpawnLocation game object in the scene.");
+                return;
             }
 
             DoryController.Instance.gameObject.transform.position = prop1SpawnLocation.transform.position;

@@ -18,6 +18,6 @@ public class Oscillate : MonoBehaviour
 	void Update () 
 	{
 		t += Time.deltaTime;
-		gameObject.transform.SetLocalPositionX( offset * Mathf.Sin( speed * t ) - offset );
+		gameObject.transform.SetLocalPositionX( offset * Mathf.Sin( speed * t ) + min + offset );
 	}
 }

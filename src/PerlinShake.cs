@@ -27,6 +27,7 @@ public class PerlinShake : MonoBehaviour
 
 	public GameObject[] m_objectsToShake;
     private Vector3[] m_originalPositions;
+    private bool _isShaking;
 	
 	public bool m_testShake;
 
@@ -70,10 +71,12 @@ public class PerlinShake : MonoBehaviour
 	{
 		float elapsed = 0.0f;
 
-        for (var i = 0; i < m_objectsToShake.Length; i++)
+        // A shake restarted mid-shake keeps the positions saved before the first one.
+        for (var i = 0; i < m_objectsToShake.Length && !_isShaking; i++)
         {
             m_originalPositions[i] = m_objectsToShake[i].transform.localPosition;
         }
+        _isShaking = true;
 
 		// A random start point gives each shake a different noise path.
 		float randomStart = Random.Range(-1000.0f, 1000.0f);
@@ -106,5 +109,6 @@ public class PerlinShake : MonoBehaviour
         {
             m_objectsToShake[i].transform.localPosition = m_originalPositions[i];
         }
+        _isShaking = false;
 	}
 }

@@ -15,6 +15,7 @@ public class PropOutroCutscene : MonoBehaviour
 	protected GameObject 	_selectedPropPrefab;
 	protected string 		_propNameVOAudioClip;
 	protected Animator		_animator;
+	private Bombe.SignalConnection _voSequenceCompleteConnection;
 	
 	//--------------------------------------
 	// PUBLIC METHODS
@@ -34,7 +35,7 @@ public class PropOutroCutscene : MonoBehaviour
 		_propNameVOAudioClip = _selectedPropPrefab.GetComponent<PropNameVOReference>().m_propNameVOAudioClip;
 
 		// add event listener
-		AudioManager.Instance.VOSequenceCompleteSignal.Connect( VOSequenceCompleteHandler );
+		_voSequenceCompleteConnection = AudioManager.Instance.VOSequenceCompleteSignal.Connect( VOSequenceCompleteHandler );
 
 		// triggers outro audio after the bubble transition is at the halfway point (the camera switching)
 		GetComponentInChildren<BubbleTransition>(true).transitionHalfwaySignal.Connect( TransitionHalfwaySignalHandler ).Once();
@@ -86,6 +87,11 @@ public class PropOutroCutscene : MonoBehaviour
 		{
 			_animator.SetTrigger("VOComplete");
 		}
+	}
+	
+	void OnDestroy()
+	{
+		if( _voSequenceCompleteConnection != null ) _voSequenceCompleteConnection.Dispose();
 	}
 	
 	public virtual void CutsceneComplete()

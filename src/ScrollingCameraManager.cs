@@ -268,7 +268,7 @@ public class ScrollingCameraManager : Singleton<ScrollingCameraManager>
 		path.Seek(position);
 		
 		// setup camera and dory in same location as path
-		Vector3 animationObject = m_initialCameraPath.animationObject.transform.position;
+		Vector3 animationObject = path.animationObject.transform.position;
 		_cameraContainer.transform.position = new Vector3(animationObject.x, animationObject.y, 0);
 		
 		if(snapDoryPosition) {
@@ -318,13 +318,14 @@ public class ScrollingCameraManager : Singleton<ScrollingCameraManager>
 		if(cameraPathToResume != null) _currentlyPlayingPath = cameraPathToResume;
 		
 		if(!_currentlyPlayingPath.isPlaying) _currentlyPlayingPath.Play();
-		_currentlyPlayingPath.AnimationFinishedEvent -= null;
-		_currentlyPlayingPath.AnimationFinishedEvent += 
-				() => {
-						Debug.Log ("CameraPath [" + _currentlyPlayingPath.name + "] Finished");
-					};
+		_currentlyPlayingPath.AnimationFinishedEvent -= CameraPathFinished;
+		_currentlyPlayingPath.AnimationFinishedEvent += CameraPathFinished;
 		
 		Singleton<DoryCameraController>.Instance.m_currentCameraTarget = _cameraTargetNormal;
+	}
+	
+	private void CameraPathFinished() {
+		Debug.Log ("CameraPath [" + _currentlyPlayingPath.name + "] Finished");
 	}
 	
 	public void PauseCamera() {
@@ -345,7 +346,7 @@ public class ScrollingCameraManager : Singleton<ScrollingCameraManager>
 		_destinationCheckpoint.percentAlongPath = _currentlyPlayingPath.GetComponent<CameraPath>().GetNearestPoint(checkpoint.transform.position);
 		_destinationCheckpoint.doryPosition = checkpoint.transform.position;
 		_destinationCheckpoint.cameraSpeedAtCheckpoint = _currentlyPlayingPath.pathSpeed;
-		_destinationCheckpoint.checkpointIndex = _currentCheckpointIndex;
+		_destinationCheckpoint.checkpointIndex = _currentCheckpointIndex + 1;
 		
 		// dorys direction
 		_destinationCheckpoint.doryFacesRight = (checkpoint.transform.rotation.eulerAngles.y == 0) ? true : false;

@@ -31,7 +31,7 @@ public class ShowCameraViewGizmo : MonoBehaviour
 			
 			float z = -gameCamera.transform.position.z;
 			Gizmos.DrawFrustum(
-				camPosition, 
+				Vector3.zero, 
 				gameCamera.fieldOfView, z, z, 
 	            gameCamera.aspect);
 		}

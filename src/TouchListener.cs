@@ -1,8 +1,9 @@
 /*
  * Turns pointer input on a UI Selectable into move, down, up and swipe signals. OnPointerDown
  * records the start point and arms tracking. While armed, Update polls the first touch or the
- * mouse and emits moves. OnPointerUp emits up and checks for a final swipe. All three share the
- * start point and the armed flag, which a swipe or a release clears.
+ * mouse and emits moves. OnPointerUp emits up and checks for a final swipe, unless Update saw the
+ * release first and checked it. All three share the start point and the armed flag, which a swipe or
+ * a release clears.
  */
 using Bombe;
 using UnityEngine;
@@ -41,9 +42,9 @@ public class TouchListener : Selectable
 	protected override void Start()
 	{
 		base.Start();
-		// Rescales the threshold to screen pixels: at 326 dpi, 50 becomes about 226, and a dpi of
-		// 0 makes it 0.
-		_minSwipeDistance = Screen.dpi / 72f * m_minSwipeDistance;
+		// Rescales the threshold to screen pixels: at 326 dpi, 50 becomes about 226; a dpi of 0
+		// (not reported) keeps it at 50.
+		_minSwipeDistance = ( Screen.dpi > 0 ? Screen.dpi / 72f : 1f ) * m_minSwipeDistance;
 	}
 
 	protected override void OnDestroy()
@@ -89,6 +90,7 @@ public class TouchListener : Selectable
 						}
 						break;
 					case TouchPhase.Ended:
+						CheckSwipeEmit( touch.position );
 						_pointerDown = false;
 						break;
 					
@@ -103,6 +105,7 @@ public class TouchListener : Selectable
 		{
 			if( Input.GetMouseButtonUp( 0 ) )
 			{
+				CheckSwipeEmit( Input.mousePosition );
 				_pointerDown = false;
 			}
 			else
@@ -130,7 +133,7 @@ public class TouchListener : Selectable
 		
 		pointerUp.Emit( e.position );
 		
-		// If Update has already ended tracking for this release, no swipe is checked here.
+		// If Update has already ended tracking for this release, it has checked the swipe.
 		if( _pointerDown == false )
 		{
 			return;

@@ -265,6 +265,12 @@ public class FishTests : GameTest
         Assert.NotEqual(home, cam.transform.localPosition);
         Host.RunFor(0.35f);
         Assert.Equal(home, cam.transform.localPosition);
+        // A shake started mid-shake also ends back home.
+        rig.ShakeCamera(DoryCameraController.CameraShakeSeverity.Heavy);
+        Host.RunFor(0.3f);
+        rig.ShakeCamera(DoryCameraController.CameraShakeSeverity.Light);
+        Host.RunFor(0.25f);
+        Assert.Equal(home, cam.transform.localPosition);
     }
 
     [Fact]

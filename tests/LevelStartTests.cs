@@ -252,6 +252,11 @@ public class LevelStartTests : GameTest
         Host.RunFor(0.5f);
         Assert.Equal(new[] { "A", "Pick1" }, Posted.Where(e => e.StartsWith("DX/Intro/")).Select(e => e.Substring(9)));
         Assert.Single(Debug.Logs, m => m.StartsWith("IntroCutscene::IntroVOCompleteHandler"));
+
+        // A level with two props for the intro offers those two.
+        l.intro.m_applicableProps = Props.Take(2).ToArray();
+        l.intro.UpdateUIPropImages();
+        Assert.Equal(Props.Take(2).Select(p => p + "PropPrefab"), l.intro.UIImages.Select(i => i.sprite.name).Distinct().OrderBy(n => n));
     }
 
     [Fact]

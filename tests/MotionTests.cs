@@ -64,7 +64,7 @@ public class MotionTests : GameTest
         jelly.range = jelly.speed = new Vector2(2, 2);
         var jellySprite = Make<SpriteRenderer>("Sprite", jelly.transform);
         var weed = Put<Oscillate>("Weed");
-        weed.max = 1; weed.min = -1; weed.speed = 2;
+        weed.max = 3; weed.min = 1; weed.speed = 2;
         var wheel = Put<ContinuousRotation>("Wheel");
         wheel.m_eulerRotationAmount = new Vector3(0, 0, 0.5f);
         var glow = Put<SpriteRenderer>("Glow");
@@ -91,7 +91,8 @@ public class MotionTests : GameTest
         }
         Assert.Equal(0.5f, water.sharedMaterial.GetTextureOffset("_MainTex").x, 2);
         Assert.InRange(drift, 0.1f, 4.3f);
-        Assert.Equal(2f, x1 - x0, 1);
+        Assert.Equal(1f, x0, 1);
+        Assert.Equal(3f, x1, 1);
         Assert.Equal(200 / 255f, a1 - a0, 2);
         Assert.Equal(180f, wheel.transform.eulerAngles.z, 1);
         Assert.Equal(0.9f, fish.transform.localScale.x, 3);
@@ -186,10 +187,17 @@ public class MotionTests : GameTest
         fish.transform.position = new Vector3(1, 0);
         Host.Step();
         Assert.Equal(0.2f, shade.transform.localScale.x, 3);
+        // The shadow hides with its caster and goes with it.
+        crab.enabled = false;
+        Assert.False(shade.gameObject.activeSelf);
+        crab.enabled = true;
+        Assert.True(shade.gameObject.activeSelf);
+        Object.Destroy(crab.gameObject);
         Assert.Equal(-1, fish.transform.localScale.x);
         fish.transform.position = Vector3.zero;
         Host.RunFor(1);
         Assert.Equal(1, fish.transform.localScale.x);
+        Assert.True(shade == null);
         Assert.Equal(-20f, Mathf.DeltaAngle(0, GameObject.Find("Hat").transform.localEulerAngles.z), 1);
         Near(Vector3.right, GameObject.Find("Eye").transform.forward);
         Near(new Vector3(5, 2), arm.transform.position);

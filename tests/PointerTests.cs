@@ -64,7 +64,12 @@ public class PointerTests : GameTest
         Pointer(true, 700);
         MoveTo(800);
         Pointer(false, 800);
-        Assert.Equal(new[] { "down700", "move730", "up900", "swipe200", "down700", "move800", "up800" }, got);
+        // The release may reach the listener's frame before the pointer-up event.
+        Pointer(true, 700);
+        Input.SetMouse(new Vector2(900, 500), false);
+        Host.Step();
+        ExecuteEvents.Execute(pad.gameObject, new PointerEventData(events) { position = new Vector2(900, 500) }, ExecuteEvents.pointerUpHandler);
+        Assert.Equal(new[] { "down700", "move730", "up900", "swipe200", "down700", "move800", "up800", "down700", "swipe200", "up900" }, got);
 
         // Under the mouse, the shell's button clicks on release and the clam signals on press.
         var at = Camera.main.WorldToScreenPoint(shell.transform.position);
