@@ -27,7 +27,7 @@ public class PerlinShake : MonoBehaviour
 
 	public GameObject[] m_objectsToShake;
     private Vector3[] m_originalPositions;
-    private bool _isShaking;
+    private bool m_isShaking;
 	
 	public bool m_testShake;
 
@@ -72,11 +72,11 @@ public class PerlinShake : MonoBehaviour
 		float elapsed = 0.0f;
 
         // A shake restarted mid-shake keeps the positions saved before the first one.
-        for (var i = 0; i < m_objectsToShake.Length && !_isShaking; i++)
+        for (var i = 0; i < m_objectsToShake.Length && !m_isShaking; i++)
         {
             m_originalPositions[i] = m_objectsToShake[i].transform.localPosition;
         }
-        _isShaking = true;
+        m_isShaking = true;
 
 		// A random start point gives each shake a different noise path.
 		float randomStart = Random.Range(-1000.0f, 1000.0f);
@@ -109,6 +109,6 @@ public class PerlinShake : MonoBehaviour
         {
             m_objectsToShake[i].transform.localPosition = m_originalPositions[i];
         }
-        _isShaking = false;
+        m_isShaking = false;
 	}
 }

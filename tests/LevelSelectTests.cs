@@ -39,9 +39,12 @@ public class LevelSelectTests : GameTest
             t.localPosition = new Vector3(i * 10, 0, 0);
             t.gameObject.AddComponent<Selectable>();
             // The last level's button has no bubble trail.
-            var trail = Child(i < 12 ? "BubbleTrail" : "Glow", t).transform;
-            Child("Bubble", trail);
-            Child("Bubble", trail);
+            if (i < 12)
+            {
+                var trail = Child("BubbleTrail", t).transform;
+                Child("Bubble", trail);
+                Child("Bubble", trail);
+            }
             Part<Animator>("Background", t);
             Part<Image>("Graphic", t.Find("Background"));
             var b = t.gameObject.AddComponent<LevelSelectButton>();
