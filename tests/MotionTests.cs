@@ -34,20 +34,27 @@ public class MotionTests : GameTest
     public void ParallaxLayersMoveAgainstTheCamera()
     {
         cam.gameObject.AddComponent<OrthographicCamera>();
-        var strip = Put<Parallax2D>("Far");
-        strip.m_endPt = new Vector2(4, 0);
+        var strip = Put<Parallax2D>("Far", -8);
+        strip.m_startPt = new Vector2(-2, 0);
+        strip.m_endPt = new Vector2(2, 0);
         Make<SpriteRenderer>("Tile", strip.transform);
+        float[] Tiles() => strip.GetComponentsInChildren<SpriteRenderer>().Select(t => t.transform.position.x).OrderBy(x => x).ToArray();
         var rocks = Put<Parallax2DBehindPath>("Rocks", 4);
         var tree = Put<Parallax2DForeground>("BigTree");
         var sky = Put<CanvasParallax>("Sky").gameObject.AddComponent<MeshRenderer>();
         var post = Put<ParallaxObject>("Post", 3);
         post.relativeSpeed = 0.5f;
-        for (int i = 0; i < 100; i++) { Host.Step(); cam.transform.position += new Vector3(0.5f, 0.2f); }
+        // 4-unit tiles centred on their points follow at 80% of the camera's x, jumping whole tiles
+        // so that they cover the view on every frame.
+        for (int i = 0; i < 100; i++)
+        {
+            Host.Step();
+            var tiles = Tiles();
+            Assert.True(tiles[0] - 2 <= cam.transform.position.x - 8.88f && tiles.Last() + 2 >= cam.transform.position.x + 8.88f, "frame " + i);
+            cam.transform.position += new Vector3(0.5f, 0.2f);
+        }
         Host.Run(5);
-        // 4-unit tiles follow at 80% of the camera's x, jumping whole tiles so that they cover the view.
-        var tiles = strip.GetComponentsInChildren<SpriteRenderer>().Select(t => t.transform.position.x).OrderBy(x => x).ToArray();
-        Assert.Equal(0, Mathf.Repeat(tiles[0] - 40 + 0.01f, 4), 1);
-        Assert.True(tiles[0] <= 50 - 8.9f && tiles.Last() + 4 >= 50 + 8.9f);
+        Assert.Equal(0, Mathf.Repeat(Tiles()[0] - 40 + 0.01f, 4), 1);
         // Layers drift by their speed against the camera's move (a tree's is -0.1), after a start offset.
         Near(new Vector3(4 + 0.1f - 1.25f, -0.5f), rocks.transform.position);
         Near(new Vector3(-5, -2), tree.transform.position);

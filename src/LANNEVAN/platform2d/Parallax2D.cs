@@ -70,14 +70,16 @@ namespace lannevan.platform2d
 
 			var diff			= _cameraArea.m_bounds.center.x - m_prevCamPos.x;
 			var trans			= _transforms[0];
-			var to				= trans.position.x - diff * m_xScaleFactor;
+			var to				= trans.position.x + diff * m_xScaleFactor;
 
 			float extraDiff		= 0;
 			var total			= to + (_segWidth*_transforms.Length);
 
 			// The test point is the strip's right end minus half a segment: the first segment's x
-			// plus the shift, plus width times count, minus width/2. If that point is left of the
-			// view's right edge, the strip moves one extra segment right.
+			// plus diff times m_xScaleFactor, plus width times count, minus width/2. If that point
+			// is left of the view's right edge, the strip moves one extra segment right. m_bounds is
+			// one rendered frame behind the camera; the test point lies 2 x diff x -m_xScaleFactor
+			// short of the moved strip's, so the jump comes early enough to keep the view covered.
 			total-=(_segWidth * 0.5f);
 
 			if(total < _cameraArea.m_bounds.max.x)
