@@ -20,7 +20,7 @@ namespace UnityEngine
         public float volume = 1f, pitch = 1f;
         public bool loop, playOnAwake = true, ignoreListenerPause, ignoreListenerVolume;
         bool playing, paused;
-        float startedAt, pausedAt, oneShotEnds = -1f;
+        float startedAt, pausedAt;
 
         static float Now => Time.unscaledTime;
         float Length => clip == null ? 0f : clip.length / System.Math.Max(0.01f, System.Math.Abs(pitch));
@@ -30,7 +30,6 @@ namespace UnityEngine
         {
             get
             {
-                if (oneShotEnds >= 0 && Now < oneShotEnds) return true;
                 if (!playing || paused || clip == null || !isActiveAndEnabled) return false;
                 if (!loop && Elapsed >= Length) { playing = false; return false; }
                 return true;
@@ -40,7 +39,7 @@ namespace UnityEngine
         public void Play() { if (clip == null) return; playing = true; paused = false; startedAt = Now; }
         public void Play(ulong delaySamples) => PlayDelayed(delaySamples / 44100f);
         public void PlayDelayed(float delay) { if (clip == null) return; playing = true; paused = false; startedAt = Now + delay; }
-        public void Stop() { playing = false; paused = false; oneShotEnds = -1f; }
+        public void Stop() { playing = false; paused = false; }
         public void Pause() { if (playing && !paused) { paused = true; pausedAt = Now; } }
         public void UnPause() { if (paused) { paused = false; startedAt += Now - pausedAt; } }
 
