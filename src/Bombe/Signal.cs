@@ -1,5 +1,5 @@
 /*
- * Disposable and SignalConnection, and the signals that hold the connections of Little_Likeness.cs
+ * Disposable and SignalConnection, and the signals that hold the connections of Utilities.cs
  * in a list linked through _next. Connect appends a connection (or puts it first when prioritized);
  * Emit calls the listeners in list order and disposes the one-shot ones. Connects and disconnects
  * made during an emit are queued as Task nodes and applied when the outermost emit ends; a
