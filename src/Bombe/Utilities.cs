@@ -332,7 +332,7 @@ namespace Bombe
 		bool _started;
 		/// <summary>
 		/// The notification type that OnFabricNotify treats as the end of the event. Its default is
-		/// given as a raw enum value.
+		/// OnFinished.
 		/// </summary>
 		EventNotificationType _stopEvent;
 		EventAction _eventAction;
@@ -344,7 +344,7 @@ namespace Bombe
 		/// <param name="fabricEventName">Fabric event name.</param>
 		/// <param name="eventAction">Event action. Defaults to play.</param>
 		/// <param name="stopEvent">Stop event.</param>
-		public PlayFabric(string fabricEventName, EventAction eventAction = EventAction.PlaySound, EventNotificationType stopEvent = (EventNotificationType)4)
+		public PlayFabric(string fabricEventName, EventAction eventAction = EventAction.PlaySound, EventNotificationType stopEvent = EventNotificationType.OnFinished)
 		{
 			_fabricEventName = fabricEventName;
 			_eventAction = eventAction;
