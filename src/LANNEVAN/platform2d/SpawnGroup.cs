@@ -41,7 +41,7 @@ namespace lannevan.platform2d
 		{
 			// This runs whenever the editor draws gizmos, so the stored edges follow SpawnPoints
 			// as they are moved in the scene view.
-			var ok = CalculateBounds();
+			CalculateBounds();
 		}
 		
 		public string Dump()
