@@ -53,7 +53,7 @@ namespace lannevan.platform2d
 				var trans		= obj.GetComponent<Transform>();
 				// The copies join the original's parent, which is this object, so translating this
 				// object moves the whole strip.
-				trans.SetParent(orig.parent);;
+				trans.SetParent(orig.parent);
 				trans.position	= new Vector3(pv.position.x + _segWidth, pv.position.y, pv.position.z);
 				
 				_transforms[i]	= trans;
