@@ -254,7 +254,6 @@ namespace Bombe
 		public Value (T value, System.Action<T,T> listener = null)
 		{
 			_value = value;
-			_changed = null;
 			// A listener passed here becomes the first subscriber of a new signal.
 			_changed = (listener != null) ? new Signal<T,T>(listener) : null;
 		}
