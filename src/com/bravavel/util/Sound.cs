@@ -246,7 +246,7 @@ namespace com.bravavel.util {
 		public AnimatedFloat volume { get; private set; }
 		public Value<bool> paused { get; private set; }
 		public Value<bool> complete { get; private set; }
-		protected void OnGamePaused(bool isGamePaused, bool a) {
+		protected void OnGamePaused(bool isGamePaused, bool wasGamePaused) {
 			if (isGamePaused) {
 				_wasPaused = paused._;
 				paused._ = true;
