@@ -409,13 +409,13 @@ namespace com.bravavel.util {
 			_activePlaybacks.Add(playback);
 
 			SignalConnection watcher = null;
-			System.Action<bool, bool> fun = (bool to, bool from) => {
+			System.Action<bool, bool> onCompleted = (bool to, bool from) => {
 				OnPlaybackCompleted(playback);
 				watcher.Dispose();
 				_disposables.Remove(watcher);
 			};
 
-			watcher = playback.complete.changed.Connect(fun);
+			watcher = playback.complete.changed.Connect(onCompleted);
 			_disposables.Add(watcher);
 
 			return playback;
