@@ -135,7 +135,7 @@ public class ScrollingCameraManager : Singleton<ScrollingCameraManager>
 	private void AdjustCameraSpeed() {
 		if(!_adjustSpeed) return;
 		
-		Vector3 what = Camera.main.WorldToViewportPoint(Singleton<DoryController>.Instance.transform.position);
+		Vector3 doryViewportPos = Camera.main.WorldToViewportPoint(Singleton<DoryController>.Instance.transform.position);
 		Vector3 inputVector = Singleton<DoryCameraController>.Instance.m_moveDirection;
 		
 		var minimumViewportPadding = 0.6f;
@@ -156,54 +156,54 @@ public class ScrollingCameraManager : Singleton<ScrollingCameraManager>
 			if(inputVector.x > 0) {
 				
 				// close to front of screen, increase speed
-				if(what.x >= 1-minimumViewportPadding) {
+				if(doryViewportPos.x >= 1-minimumViewportPadding) {
 					accelerate = true;
 					
 					// really close to front of screen, increase to max speed
-					if(what.x >= 1-heavyAccelerateViewportPadding) accelerateMultiplier = maxAccleration;
+					if(doryViewportPos.x >= 1-heavyAccelerateViewportPadding) accelerateMultiplier = maxAccleration;
 				}
 				else
 				// too close to back of screen, decrease speed
-				if(what.x <= tooFarBehindViewportPadding) {
+				if(doryViewportPos.x <= tooFarBehindViewportPadding) {
 					decelerate = true;
 				}
 			}
 			else {
-				if(what.x <= minimumViewportPadding) {
+				if(doryViewportPos.x <= minimumViewportPadding) {
 					accelerate = true;
 					
 					// really close to front of screen, increase to max speed
-					if(what.x <= heavyAccelerateViewportPadding) accelerateMultiplier = maxAccleration;
+					if(doryViewportPos.x <= heavyAccelerateViewportPadding) accelerateMultiplier = maxAccleration;
 				}
 				else
-				if(what.x >= 1-tooFarBehindViewportPadding) {
+				if(doryViewportPos.x >= 1-tooFarBehindViewportPadding) {
 					decelerate = true;
 				}	
 			}
 		}
 		if(yInputAbs >= 0.4f) {
 			if(inputVector.y > 0) {
-				if(what.y >= 1-minimumViewportPadding) {
+				if(doryViewportPos.y >= 1-minimumViewportPadding) {
 					accelerate = true;
 					
 					// really close to front of screen, increase to max speed   
-					if(what.y >= 1-heavyAccelerateViewportPadding) accelerateMultiplier = maxAccleration;
+					if(doryViewportPos.y >= 1-heavyAccelerateViewportPadding) accelerateMultiplier = maxAccleration;
 				}
 				else
-				if(what.y <= tooFarBehindViewportPadding) {
+				if(doryViewportPos.y <= tooFarBehindViewportPadding) {
 					decelerate = true;
 				}
 			}
 			else {
-				if(what.y <= minimumViewportPadding) {
+				if(doryViewportPos.y <= minimumViewportPadding) {
 					accelerate = true;
 					
 					// really close to front of screen, increase to max speed    
-					if(what.y <= heavyAccelerateViewportPadding)
+					if(doryViewportPos.y <= heavyAccelerateViewportPadding)
 					accelerateMultiplier = maxAccleration;
 				}
 				else
-				if(what.y >= 1-tooFarBehindViewportPadding) {
+				if(doryViewportPos.y >= 1-tooFarBehindViewportPadding) {
 					decelerate = true;
 				}
 			}
