@@ -15,8 +15,8 @@ public class ScrollingPathSwitcherTrigger : MonoBehaviour {
 
 	
 	void OnTriggerEnter2D(Collider2D other) {
-		var square = other.gameObject;
-		if (square.tag != "Player") {
+		var otherObject = other.gameObject;
+		if (otherObject.tag != "Player") {
 			return;
 		}
 		
