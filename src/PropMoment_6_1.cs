@@ -53,7 +53,7 @@ public class PropMoment_6_1 : PropMoment {
 		_selectedPropPrefab = Singleton<GameManager>.Instance.selectedProps[0];
 
 		// Spawn big bounce mine
-		GameObject majvorBounceMineSetup = AddPropToContainer(m_propContainer.gameObject);
+		GameObject majorBounceMineSetup = AddPropToContainer(m_propContainer.gameObject);
 
 		// Have to spawn the burstBounce mine after the prop has been added, since it's a child
 		AddSignalToProp(AddPropToContainer(m_propContainer));
