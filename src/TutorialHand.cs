@@ -103,8 +103,8 @@ public class TutorialHand : MonoBehaviour
 		Initialize();
 		
 		// Since we're using normalized positioning, we need to subtrach a normal position from our desired position to get the right position
-		IAction moveRate = new MoveTo(m_target, position.x - Camera.main.pixelWidth / 2, position.y - Camera.main.pixelHeight / 2, duration, easeType); 
-		m_mainSequence.Add( moveRate );
+		IAction move = new MoveTo(m_target, position.x - Camera.main.pixelWidth / 2, position.y - Camera.main.pixelHeight / 2, duration, easeType); 
+		m_mainSequence.Add( move );
 		
 		return this;
 	}
