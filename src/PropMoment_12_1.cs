@@ -59,7 +59,7 @@ public class PropMoment_12_1 : PropMoment {
 	public void PropEntryComplete() {
 		_trackPropXPosition = true;
 
-		(GetComponentInChildren<LerpTowardsTransform>() as LerpTowardsTransform).enabled = true;
+		GetComponentInChildren<LerpTowardsTransform>().enabled = true;
 
 		ParticleSystem[] propRaiseParticlesSystems = m_propRaiseParticles.GetComponentsInChildren<ParticleSystem>();
 		for(int i = 0; i < propRaiseParticlesSystems.Length; i++) {

@@ -110,7 +110,7 @@ public class PropOutroCutscene : MonoBehaviour
 	
 	protected void AddPropToContainer( GameObject propContainer )
 	{
-		var prop = GameObject.Instantiate(_selectedPropPrefab) as GameObject;
+		var prop = GameObject.Instantiate(_selectedPropPrefab);
 
 		var save = propContainer.transform.localScale;
 		propContainer.transform.localScale = Vector3.one;

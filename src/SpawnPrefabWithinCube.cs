@@ -43,7 +43,7 @@ public class SpawnPrefabWithinCube : MonoBehaviour
 		// and position set the spawn volume.
 		Vector3 worldPoint = transform.TransformPoint(localPoint * 0.5f);
 		
-		GameObject spawned = (GameObject) Instantiate(m_prefabToSpawn, worldPoint, transform.rotation);
+		GameObject spawned = Instantiate(m_prefabToSpawn, worldPoint, transform.rotation);
 		
 		if( m_parentContainer != null )
 		{
