@@ -14,8 +14,7 @@ public class SpawnPrefab : MonoBehaviour
 			return;
 		}
 		
-		bool shouldSpawn = false;
-		shouldSpawn = m_spawnGoogle;
+		bool shouldSpawn = m_spawnGoogle;
 		
 		if( shouldSpawn )
 		{
