@@ -30,7 +30,6 @@ public class LevelManager_13 : LevelManager_Scroller
         Vector3 newPos = m_bailey.m_camera.ViewportToWorldPoint(new Vector3(0, 0.5f, m_bailey.m_offset.z));
 
         newPos.x += -10;
-        newPos.y = newPos.y;
 
         m_bailey.transform.position = newPos;
         m_bailey.enabled = false;

@@ -28,7 +28,6 @@ public class LevelManager_3 : LevelManager_Scroller
 
     Vector3 rayPosition = m_mrRay.m_camera.ViewportToWorldPoint(new Vector3(0f, 0.5f, m_mrRay.m_offset.z));
     rayPosition.x += -10;
-    rayPosition.y = rayPosition.y;
     m_mrRay.transform.position = rayPosition;
     m_mrRay.enabled = false;
 

@@ -51,7 +51,6 @@ public class LevelManager_5 : LevelManager_Scroller
   {
     Vector3 followerPosition = m_squid.m_camera.ViewportToWorldPoint(new Vector3(0f, 0.5f, m_squid.m_offset.z));
     followerPosition.x += -12;
-    followerPosition.y = followerPosition.y;
     m_squid.transform.position = followerPosition;
 
     m_squid.gameObject.SetActive(false);
