@@ -51,7 +51,7 @@ public class LevelSelectScene : Disposer {
 
         // add all level buttons to nav list
         Selectable btn = null;
-        Selectable firstBtn = null;
+        Selectable prevBtn = null;
 
         for (int i = 0; i < m_levelButtons.Length; ++i) {
             btn = m_levelButtons[i];
@@ -110,15 +110,15 @@ public class LevelSelectScene : Disposer {
             Navigation nav = btn.navigation;
             nav.mode = Navigation.Mode.Explicit;
             nav.selectOnUp = m_parentsBtn;
-            if (firstBtn != null) {
-                nav.selectOnLeft = firstBtn;
-                Navigation firstNav = firstBtn.navigation;
-                firstNav.selectOnRight = btn;
-                firstBtn.navigation = firstNav;
+            if (prevBtn != null) {
+                nav.selectOnLeft = prevBtn;
+                Navigation prevNav = prevBtn.navigation;
+                prevNav.selectOnRight = btn;
+                prevBtn.navigation = prevNav;
             }
 
             btn.navigation = nav;
-            firstBtn = btn;
+            prevBtn = btn;
         }
 
         // Set current selected button
