@@ -8,15 +8,15 @@ using UnityEngine;
 [ExecuteInEditMode]		// Enable Editor Inspection if needed
 public class MatchFOV : MonoBehaviour {
 	
-	private Camera _c;
+	private Camera _camera;
 	
 	void Awake()
 	{
-		_c = GetComponent<Camera>();
+		_camera = GetComponent<Camera>();
 	}
 	
 	// Update is called once per frame
 	void Update() {
-		_c.fieldOfView = Camera.main.fieldOfView;
+		_camera.fieldOfView = Camera.main.fieldOfView;
 	}
 }
