@@ -11,8 +11,7 @@ public class InputHelper : MonoBehaviour
 	{
 		get
 		{
-			int realTouchCount = Input.touchCount;
-			return realTouchCount;
+			return Input.touchCount;
 		}
 	}
 	
