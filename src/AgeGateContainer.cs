@@ -79,7 +79,7 @@ public class AgeGateContainer : Disposer
 		int fullnumber = 0;
 		for( int a = 0; a < _numberSequence.Length; a++ )
 		{
-			fullnumber += (int)((_numberSequence[a])*(int)Mathf.Pow(10f,_numberSequence.Length-a-1)); 
+			fullnumber += _numberSequence[a]*(int)Mathf.Pow(10f,_numberSequence.Length-a-1); 
 		}
 
 		if( int.Parse(text) == fullnumber )
