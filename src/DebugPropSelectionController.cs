@@ -15,7 +15,7 @@ public class DebugPropSelectionController : MonoBehaviour {
 
 	void PopulateMenu()
 	{
-		for(int i = 0, count = 40; i < count; ++i)
+		for(int i = 0, count = (int)PropManager.PropType.Length; i < count; ++i)
 		{
 			var type = (PropManager.PropType)i;
 			AddPropToMenu(type);
