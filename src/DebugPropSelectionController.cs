@@ -32,7 +32,7 @@ public class DebugPropSelectionController : MonoBehaviour {
 		buttonText.text = text;
 
 		// set image
-		var prop = PropManager.GetPropPrefab(type) as GameObject;
+		var prop = PropManager.GetPropPrefab(type);
 		var sprite = prop.GetComponent<SpriteRenderer>().sprite;
 		var buttonImage = b.transform.FindChild("Image").GetComponent<Image>();
 		buttonImage.sprite = sprite;
