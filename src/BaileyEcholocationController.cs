@@ -21,7 +21,7 @@ public class BaileyEcholocationController : MonoBehaviour
     /// Time.time at the last cue. With both fields starting at 0, the first Update plays a cue
     /// right away.
     /// </summary>
-    private float _timeSinceLastEchoLoc;
+    private float _lastEchoLocTime;
     
     // Use this for initialization
 	void Start () 
@@ -31,7 +31,7 @@ public class BaileyEcholocationController : MonoBehaviour
 
     public void PlayEchoLocation()
     {
-        _timeSinceLastEchoLoc = Time.time;
+        _lastEchoLocTime = Time.time;
         // For example, with the defaults a value between 12 and 15 seconds is chosen.
         _delayUntilNextEchoLoc = Random.Range(m_minEchoLocTime, m_maxEchoLocTime);
 
@@ -59,7 +59,7 @@ public class BaileyEcholocationController : MonoBehaviour
     {
         // Compares the time since the last cue with the chosen delay, so each cue sets up the next
         // one.
-        if (Time.time - _timeSinceLastEchoLoc >= _delayUntilNextEchoLoc)
+        if (Time.time - _lastEchoLocTime >= _delayUntilNextEchoLoc)
             PlayEchoLocation();
 	}
 }
