@@ -32,7 +32,7 @@ public class DoryController : Singleton<DoryController>
 
 	private bool _firstTouchComplete = false;
 
-	private float _timeSinceLastInput = 0;
+	private float _idleStartTime = 0;
 
 	private int _resetRotationTweenXID = -1;
 	private int _resetRotationTweenYID = -1;
@@ -247,7 +247,7 @@ public class DoryController : Singleton<DoryController>
 				LeanTween.cancel( _resetRotationTweenYID );
 				StandardRotationCompleteHandler();
 			}
-			_timeSinceLastInput = 0;
+			_idleStartTime = 0;
 			_rb.AddForce( (Vector2)(dir.normalized * ( _isShiftKeyDown ? m_debugSpeed : m_speed)));
 		}
 		else if ( _rb.velocity.magnitude <= .2 )
@@ -319,16 +319,16 @@ public class DoryController : Singleton<DoryController>
 	
 	private void HandleUserIdle()
 	{
-		if ( _timeSinceLastInput == 0 )
+		if ( _idleStartTime == 0 )
 		{
-			_timeSinceLastInput = Time.time;
+			_idleStartTime = Time.time;
 		}
 		else
 		{
 			// Don't reset rotation if we are attaining momentum anyway
 			if ( !_isResettingRotation && _doryModelPivot.gameObject.transform.eulerAngles.x != 0 )
 			{
-				if ( Time.time - _timeSinceLastInput >= _idleDelayTimeBeforeRotationReset )
+				if ( Time.time - _idleStartTime >= _idleDelayTimeBeforeRotationReset )
 				{
 					ForceStandardRotation( _anim.GetBool("IsFacingRight") );
 				}
