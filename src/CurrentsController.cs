@@ -108,7 +108,7 @@ public class CurrentsController : MonoBehaviour
 			
 			if(m_showParticles) {
 				//Create particle system at center of this and add rotation
-				var part = (GameObject)Instantiate(m_particlePrefab);
+				var part = Instantiate(m_particlePrefab);
 				part.transform.parent = this.gameObject.transform;
 				Vector2 center = new Vector2((verts[0].x + verts[3].x) / 2, (verts[0].y + verts[3].y) / 2);
 				part.transform.localPosition = new Vector3(center.x, center.y, 0f);

@@ -24,7 +24,7 @@ public class DebugPropSelectionController : MonoBehaviour {
 
 	void AddPropToMenu(PropManager.PropType type)
 	{
-		var b = GameObject.Instantiate(m_debugPropButtonPrefab) as GameObject;
+		var b = GameObject.Instantiate(m_debugPropButtonPrefab);
 		b.transform.SetParent(_gridLayout.transform, false);
 
 		var text = type.ToString();
