@@ -99,8 +99,7 @@ namespace com.bravavel.util {
 
 		public Playback PlayRandom(string id, float volume = 1f) {
 			if (_randomGroups.ContainsKey(id)) {
-				Sound sound = GetRandomFromGroup(id);
-				return sound != null ? sound.Play(volume) : new DummyPlayback(null, volume);
+				return _randomGroups[id].PlayRandom(volume);
 			}
 			Debug.LogWarning("Attempting to get sound ID not registered: " + id);
 			return new DummyPlayback(null, volume);
