@@ -21,10 +21,9 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public float angularVelocity, mass = 1f, gravityScale = 1f, inertia = 1f;
-        public bool simulated = true, freezeRotation;
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
         public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        bool Moves => simulated && bodyType == RigidbodyType2D.Dynamic;
+        bool Moves => bodyType == RigidbodyType2D.Dynamic;
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
             if (!Moves) return;
@@ -32,7 +31,7 @@ namespace UnityEngine
         }
         public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force)
         {
-            if (!Moves || freezeRotation) return;
+            if (!Moves) return;
             angularVelocity += torque / inertia * Mathf.Rad2Deg * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f);
         }
     }

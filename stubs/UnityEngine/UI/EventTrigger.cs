@@ -10,9 +10,8 @@ namespace UnityEngine.EventSystems
         Select, Deselect, Move, InitializePotentialDrag, BeginDrag, EndDrag, Submit, Cancel
     }
 
-    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler,
-        IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, ISelectHandler, IDeselectHandler, IMoveHandler,
-        ISubmitHandler, ICancelHandler
+    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler, ISelectHandler,
+        IDeselectHandler, ISubmitHandler
     {
         [System.Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
 

@@ -30,7 +30,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Selectable : UIBehaviour, IMoveHandler, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
+    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, ISelectHandler, IDeselectHandler
     {
         static readonly List<Selectable> s_List = new List<Selectable>();
         static Selectable() { Host.Resetting += () => s_List.Clear(); }
